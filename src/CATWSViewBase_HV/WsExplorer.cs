@@ -944,7 +944,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                             string fullpath = wsExploreElement.FullPath;
                             if (fullpath != null && wsExploreElement.LsFwId.Length > 0)
                                 fullpath = fullpath.Substring(0, fullpath.Length - wsExploreElement.LsFwId.Length);
-                            CatwsViewTools.Instance().AddToSolution(wsExploreElement, recurs, remove);
+                            CatwsViewTools.Instance().AddToSolution2010(wsExploreElement, recurs, remove);
                         }
                         if (CatInfoDlgManager.StatusBar != null)
                             CatInfoDlgManager.StatusBar.Animate(false, vsStatusAnimation.vsStatusAnimationDeploy);
@@ -1026,7 +1026,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                             string fullpath = wsExploreElement.FullPath;
                             if (fullpath != null && fwId.Length > 0)
                                 fullpath = fullpath.Substring(0, fullpath.Length - fwId.Length);
-                            CatwsViewTools.Instance().AddToSolution(wsExploreElement, recurs, remove);
+                            CatwsViewTools.Instance().AddToSolution2010(wsExploreElement, recurs, remove);
                         }
                         if (CatInfoDlgManager.StatusBar != null)
                             CatInfoDlgManager.StatusBar.Animate(false, vsStatusAnimation.vsStatusAnimationDeploy);

@@ -61,7 +61,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         if (autoupdate)
           server += " -autobuild "; // start with auto build 
 
-        var dos = new Process();
+        var dos = new System.Diagnostics.Process();
         dos.StartInfo = CatToolServices.Instance.PsiInit;
         dos.StartInfo.CreateNoWindow = true;
         dos.StartInfo.WorkingDirectory = CatToolServices.Instance.CurrentWorkspacePath;
@@ -169,7 +169,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
       if (!String.IsNullOrEmpty(experience.Dashboard))
       {
-        Process p = new Process();
+        System.Diagnostics.Process p = new System.Diagnostics.Process();
         try
         {
           p.StartInfo.UseShellExecute = true;

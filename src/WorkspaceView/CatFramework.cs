@@ -75,7 +75,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.Model
         }
 
         //--------------------------------------------------------------------------
-        protected static bool GetListOfData(string fullPath, out string[] subDirListFiltered, out int count)
+        public static bool GetListOfData(string fullPath, out string[] subDirListFiltered, out int count)
         {
             // returns false if the framework subdir does not exist
             count = 0;

@@ -17,7 +17,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.Model
         }
 
         //--------------------------------------------------------------------------	
-        protected bool GetListOfFrameworks(out string[] subDirListFiltered, out int count)
+        public bool GetListOfFrameworks(out string[] subDirListFiltered, out int count)
         {
             // returns false if the workspace directory does not exist
             count = 0;

@@ -303,7 +303,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
                 if (ErrorListPvd != null) ErrorListPvd.BringToFront();
 
-                Process proc = sendingprocess as Process;
+                System.Diagnostics.Process proc = sendingprocess as System.Diagnostics.Process;
                 try
                 {
                     if (proc != null)

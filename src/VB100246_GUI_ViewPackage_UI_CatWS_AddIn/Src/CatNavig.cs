@@ -377,7 +377,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 					int caretline = ts.BottomPoint.Line;
 					//rajouter l'include
 					ts.StartOfDocument(false);
-					ts.FindPattern(key);
+					TextRanges tr = null; ts.FindPattern(key, 0, ref tr);
 					ts.LineDown();
 					ts.StartOfLine();
 					ts.Insert(textToInsert+Environment.NewLine,1);

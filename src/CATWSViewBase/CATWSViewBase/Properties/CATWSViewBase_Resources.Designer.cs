@@ -58,6 +58,15 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.Properties {
         }
         
         /// <summary>
+        ///   Recherche une chaîne localisée semblable à FENDELOR workspace.
+        /// </summary>
+        internal static string _FENDELOR_workspace {
+            get {
+                return ResourceManager.GetString("_FENDELOR_workspace", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Recherche une chaîne localisée semblable à Add empty line.
         /// </summary>
         internal static string Add_empty_line {

@@ -11,7 +11,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
     using CATSCMBase;
     using CATWSInterop;
     using CATWSDialog;
-    using CATWSViewBase.Model;
+    using QuavaNex.VisualStudio.CATWSViewBase.Model;
 
     /// <summary>
     /// WorkSpace tree view in a dedicated pane 

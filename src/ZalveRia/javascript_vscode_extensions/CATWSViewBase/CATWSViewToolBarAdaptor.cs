@@ -12,7 +12,7 @@ using EnvDTE80;
 using QuavaNex.VisualStudio.CATSCMBase;
 using Solution = EnvDTE._Solution;
 using System.Diagnostics;
-using Alias = global::CATWSViewBase_nls; 
+using Alias = QuavaNex.VisualStudio.CATWSViewBase.CATWSViewBase_nls; 
 
 namespace QuavaNex.VisualStudio.CATWSViewBase
 {
@@ -74,6 +74,35 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
 			_newButton = NewToolStrip();
 			_openButton = OpenToolStrip();
+		}
+
+		/// <summary>
+		/// model of the WPF explorer for this engine
+		/// </summary>
+		public WsExplorer.WsExplorerPaneModel _Xmodel;
+
+		/// <summary>
+		/// Initializes the engine for the WPF explorer.
+		/// </summary>
+		public virtual void Initialize()
+		{
+			_Xmodel = new WsExplorer.WsExplorerPaneModel();
+		}
+
+		/// <summary>
+		/// Called when the engine is chosen in the WPF explorer.
+		/// </summary>
+		public virtual void Activate()
+		{
+			_Xmodel?.Activate();
+		}
+
+		/// <summary>
+		/// Called when another engine is chosen in the WPF explorer.
+		/// </summary>
+		public virtual void DeActivate()
+		{
+			_Xmodel?.DeActivate();
 		}
 
 		protected virtual ToolStrip FullToolBar()
@@ -256,7 +285,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 		/// <param name="rootTreeNode"></param>
 		protected static void FillComponentView(CatwsViewTreeNode rootTreeNode)
 		{
-			var t = new Thread(FillViewunderThread) { Name = "Fill_ComponentView" };
+			var t = new System.Threading.Thread(FillViewunderThread) { Name = "Fill_ComponentView" };
 			t.Start(rootTreeNode);
 		}
 

@@ -192,6 +192,11 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             return _myOpenPane;
         }
 
+        public System.Windows.UIElement GetWizardOpenUIElement()
+        {
+            return new System.Windows.Forms.Integration.WindowsFormsHost { Child = GetWizardOpenCont() };
+        }
+
         public int OnActivateOpenTabs(string workspaceName)
         {
             return 0; // means that everything is OK	
@@ -272,6 +277,11 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                 _tckList = CatToolServices.Instance.TckList(" -tool mkmk");
             _newPane = new OpenWsPane(null, _tckList, 1) { Text = CATWSViewBase_nls.NewWorkspace, HelpIndex = "FENDELORNewWorkspace" };
             return _newPane;
+        }
+
+        public System.Windows.UIElement GetWizardNewUIElement()
+        {
+            return new System.Windows.Forms.Integration.WindowsFormsHost { Child = GetWizardNewCont() };
         }
 
         public int OnActivateNewTabs(string workspaceName)

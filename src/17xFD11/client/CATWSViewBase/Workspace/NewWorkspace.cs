@@ -18,6 +18,11 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         /// <returns></returns>
         Control GetWizardNewCont();
         /// <summary>
+        /// Same page hosted for the WPF forms
+        /// </summary>
+        /// <returns></returns>
+        System.Windows.UIElement GetWizardNewUIElement();
+        /// <summary>
         /// Called by OpenWorkspace
         /// </summary>
         /// <param name="workspaceName"></param>

@@ -19,6 +19,11 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         /// <returns></returns>
         Control GetWizardOpenCont();
         /// <summary>
+        /// Same page hosted for the WPF forms
+        /// </summary>
+        /// <returns></returns>
+        System.Windows.UIElement GetWizardOpenUIElement();
+        /// <summary>
         /// 
         /// </summary>
         /// <param name="wsName"></param>

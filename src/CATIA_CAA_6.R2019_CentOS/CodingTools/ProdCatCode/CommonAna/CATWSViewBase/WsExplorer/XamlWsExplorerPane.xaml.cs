@@ -10,7 +10,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
   using System.Windows.Controls;
   using CATSCMBase;
   using CATWSInterop;
-  using CATWSViewBase.Model;
+  using QuavaNex.VisualStudio.CATWSViewBase.Model;
   using Microsoft.VisualStudio.Shell;
   using Microsoft.VisualStudio.Shell.Interop;
 

@@ -1,0 +1,20 @@
+using System;
+
+namespace QuavaNex.VisualStudio.CATNewBase
+{
+    /// <summary>
+    /// Creates a data folder in a framework
+    /// </summary>
+    public class NewDataCreate : NewCreateAdaptor
+    {
+        public NewDataCreate(string fullPath)
+        {
+            throw new NotImplementedException("Model: workspace objects, settings and MRU, new framework/module/data, project engine");
+        }
+
+        public override void Execute()
+        {
+            throw new NotImplementedException("Model: workspace objects, settings and MRU, new framework/module/data, project engine");
+        }
+    }
+}

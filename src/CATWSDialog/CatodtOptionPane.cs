@@ -1,0 +1,26 @@
+using System;
+using System.Windows.Forms;
+
+namespace QuavaNex.VisualStudio.CATWSDialog
+{
+    /// <summary>
+    /// mkodt options (ToolsData/VisualStudio/ODTOptions.xml)
+    /// </summary>
+    public class CatodtOptionPane : UserControl
+    {
+        public void ReadOptions()
+        {
+            throw new NotImplementedException("Command dialogs: mkmk options, prerequisites, test wizard, copy framework, reviewer, environment, import, 3DEXPERIENCE server");
+        }
+
+        public string GetOptions()
+        {
+            throw new NotImplementedException("Command dialogs: mkmk options, prerequisites, test wizard, copy framework, reviewer, environment, import, 3DEXPERIENCE server");
+        }
+
+        public void SaveOptions()
+        {
+            throw new NotImplementedException("Command dialogs: mkmk options, prerequisites, test wizard, copy framework, reviewer, environment, import, 3DEXPERIENCE server");
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+
+namespace QuavaNex.VisualStudio.CATWSInterop
+{
+    public class CatEventArgs : EventArgs
+    {
+        public CatEventArgs(string workspaceName, string scmElementPath, CATCommands cmdId, string info)
+        {
+            WorkspaceName = workspaceName;
+            ScmElementPath = scmElementPath;
+            CmdId = cmdId;
+            Info = info;
+        }
+
+        public CATCommands CmdId { get; private set; }
+
+        public string WorkspaceName { get; private set; }
+
+        public string ScmElementPath { get; private set; }
+
+        public string Info { get; private set; }
+    }
+}

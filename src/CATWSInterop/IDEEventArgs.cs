@@ -1,0 +1,23 @@
+using System;
+
+namespace QuavaNex.VisualStudio.CATWSInterop
+{
+    public class IDEEventArgs : EventArgs
+    {
+        public IDEEventArgs(IDosCommand command, cmdStatus status, stepStatus step, string message)
+        {
+            Command = command;
+            Status = status;
+            Step = step;
+            Message = message;
+        }
+
+        public IDosCommand Command { get; private set; }
+
+        public cmdStatus Status { get; private set; }
+
+        public stepStatus Step { get; private set; }
+
+        public string Message { get; private set; }
+    }
+}
