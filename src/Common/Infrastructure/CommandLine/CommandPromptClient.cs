@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 
 namespace QuavaNex.VisualStudio.Common.Infrastructure.CommandLine
 {
@@ -7,9 +8,45 @@ namespace QuavaNex.VisualStudio.Common.Infrastructure.CommandLine
     /// </summary>
     public class CommandPromptClient
     {
+        private readonly CommandLineClient _client;
+
         public CommandPromptClient(CommandLineClient client)
         {
-            throw new NotImplementedException("Start: the package Visual Studio loads, its tool windows and command, the IDE services, dependencies");
+            if (client == null) throw new ArgumentNullException("client");
+            _client = client;
+        }
+
+        /// <summary>
+        /// Runs a command in the command prompt (cmd /c)
+        /// </summary>
+        /// <param name="command">the command line</param>
+        /// <param name="output">what the command wrote on its standard output</param>
+        /// <returns>its exit code</returns>
+        private int Execute(string command, out string output)
+        {
+            return _client.Run("cmd", "/c " + command, out output);
+        }
+
+        /// <summary>
+        /// Locates a file in the folders of the PATH ("where")
+        /// </summary>
+        /// <param name="fileName">name of the file</param>
+        /// <returns>the full path of the first file found, null when none was found</returns>
+        public string Where(string fileName)
+        {
+            string output;
+            if (Execute("where " + fileName, out output) != 0)
+                return null;
+            using (var reader = new StringReader(output))
+            {
+                string line;
+                while ((line = reader.ReadLine()) != null)
+                {
+                    if (line.Trim().Length > 0)
+                        return line.Trim();
+                }
+            }
+            return null;
         }
     }
 }
