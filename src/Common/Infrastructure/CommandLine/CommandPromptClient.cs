@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 
 namespace QuavaNex.VisualStudio.Common.Infrastructure.CommandLine
@@ -12,7 +11,6 @@ namespace QuavaNex.VisualStudio.Common.Infrastructure.CommandLine
 
         public CommandPromptClient(CommandLineClient client)
         {
-            if (client == null) throw new ArgumentNullException("client");
             _client = client;
         }
 

@@ -14,7 +14,6 @@ namespace QuavaNex.VisualStudio.IDE.Application.Shell.Services
         /// <param name="serviceProvider">provider of the Visual Studio shell (SVsShell)</param>
         public WorkspaceShell(IServiceProvider serviceProvider)
         {
-            if (serviceProvider == null) throw new ArgumentNullException("serviceProvider");
             _serviceProvider = serviceProvider;
         }
 

@@ -69,9 +69,6 @@ namespace QuavaNex.VisualStudio.IDE.Application.Shell.ViewModels
         /// </summary>
         public async Task ReadDependenciesAsync(Module module, string architecture, CancellationTokenSource tokenSource)
         {
-            if (module == null) throw new ArgumentNullException("module");
-            if (tokenSource == null) throw new ArgumentNullException("tokenSource");
-
             CancellationToken token = tokenSource.Token;
             ModuleName = module.Name;
             Dependencies.Clear();
