@@ -50,6 +50,8 @@ namespace CATWSViewBase.Tests
                 "            CATMissingModule",
                 "OS = intel_a",
                 "LINK_WITH = $(LINK_WITH) IntelOnly",
+                "OS = Windows_NT",
+                "LINK_WITH = $(LINK_WITH) WindowsOnly",
                 "OS = win_b64",
                 "LINK_WITH = $(LINK_WITH) WinOnly");
             string bin = MakePrerequisiteBin("win_b64", "JS0GROUP.dll", "WinOnly.dll", "IntelOnly.dll");
@@ -59,10 +61,11 @@ namespace CATWSViewBase.Tests
 
             Assert.Equal("A.m", model.ModuleName);
             Assert.False(model.IsReading);
-            Assert.Equal(new[] { "JS0GROUP", "CATMissingModule", "WinOnly" }, model.Dependencies.Select(d => d.Name));
+            Assert.Equal(new[] { "JS0GROUP", "CATMissingModule", "WindowsOnly", "WinOnly" }, model.Dependencies.Select(d => d.Name));
             Assert.Equal(Path.Combine(bin, "JS0GROUP.dll"), model.Dependencies[0].Location);
             Assert.False(model.Dependencies[1].IsFound);
-            Assert.True(model.Dependencies[2].IsFound);
+            Assert.False(model.Dependencies[2].IsFound);
+            Assert.True(model.Dependencies[3].IsFound);
         }
 
         [Fact]

@@ -18,6 +18,7 @@ namespace QuavaNex.VisualStudio.IDE.Application.Shell.ViewModels
     {
         private const string LinkWith = "LINK_WITH";
         private const string CommonOs = "COMMON";
+        private const string WindowsOs = "Windows_NT";
 
         private readonly CommandPromptClientFactory _factory;
         private string _moduleName = "";
@@ -63,8 +64,8 @@ namespace QuavaNex.VisualStudio.IDE.Application.Shell.ViewModels
         }
 
         /// <summary>
-        /// Lists the modules the Imakefile.mk of the module links with (LINK_WITH, common part and the part of the
-        /// architecture), each located with "where" in a command prompt of the factory or reported missing.
+        /// Lists the modules the Imakefile.mk of the module links with (LINK_WITH, in the parts of all OS, of Windows
+        /// and of the architecture), each located with "where" in a command prompt of the factory or reported missing.
         /// Stops without error when the token is cancelled (a new read has started).
         /// </summary>
         public async Task ReadDependenciesAsync(Module module, string architecture, CancellationTokenSource tokenSource)
@@ -103,8 +104,9 @@ namespace QuavaNex.VisualStudio.IDE.Application.Shell.ViewModels
 
         /// <summary>
         /// Names given to LINK_WITH in an Imakefile.mk, in the lines that apply to all (before any "OS =" line or
-        /// after "OS = COMMON") and to the architecture ("OS = arch"); continued lines ("\") and comments ("#")
-        /// as mkmk reads them, references such as $(LINK_WITH) left out
+        /// after "OS = COMMON"), to Windows where the workspace is built ("OS = Windows_NT") and to the architecture
+        /// ("OS = arch"); continued lines ("\") and comments ("#") as mkmk reads them, references such as
+        /// $(LINK_WITH) left out
         /// </summary>
         private static List<string> ReadLinkWith(string imakeFile, string architecture)
         {
@@ -137,6 +139,7 @@ namespace QuavaNex.VisualStudio.IDE.Application.Shell.ViewModels
                     {
                         string os = value.Trim();
                         osApplies = os.Equals(CommonOs, StringComparison.OrdinalIgnoreCase) ||
+                                    os.Equals(WindowsOs, StringComparison.OrdinalIgnoreCase) ||
                                     os.Equals(architecture, StringComparison.OrdinalIgnoreCase);
                     }
                     else if (osApplies && key.Equals(LinkWith, StringComparison.Ordinal))
