@@ -68,6 +68,32 @@ namespace CATWSViewBase.Tests
             }
         }
 
+        private sealed class ClickedTree : CatTreeView
+        {
+            public void Click(TreeNode node, MouseButtons button)
+            {
+                OnNodeMouseClick(new TreeNodeMouseClickEventArgs(node, button, 1, 0, 0));
+            }
+        }
+
+        [Fact]
+        public void RightClickKeepsTheSelectionOfTheMenuAndClickSelectsOne()
+        {
+            using (var tree = new ClickedTree())
+            {
+                TreeNode a = tree.Nodes.Add("a"), b = tree.Nodes.Add("b"), c = tree.Nodes.Add("c");
+                tree.SelectedNodes = new List<TreeNode> { a, b };
+                tree.Click(b, MouseButtons.Right);
+                Assert.Equal(new[] { a, b }, tree.SelectedNodes);
+                Assert.Same(b, tree.CurSelectedNode);
+                tree.Click(c, MouseButtons.Right);
+                Assert.Equal(new[] { c }, tree.SelectedNodes);
+                tree.Click(a, MouseButtons.Left);
+                Assert.Equal(new[] { a }, tree.SelectedNodes);
+                Assert.Same(a, tree.CurSelectedNode);
+            }
+        }
+
         [Fact]
         public void ComponentFinderFiltersByNameAndByPath()
         {
