@@ -106,8 +106,7 @@ namespace CATWSViewBase.Tests
                         { Path.Combine("FwA", "A.m", "LocalInterfaces", "Alpha.h"), "FwA" },
                         { Path.Combine("FwB", "B.m", "src", "Beta.cpp"), "FwB" },
                     };
-                view.CreateControl();
-                view.Invoke(new ComponentView.FillComponentList(view.FillComponentListUi), Root, files);
+                CatwsViewTools.Instance().ComponentViewer.FillComponentListUi(Root, files);
                 ListBox list = Find<ListBox>(view, "_componentLB");
                 TextBox filter = Find<TextBox>(view, "_filterTB");
                 Assert.Equal(3, list.Items.Count);

@@ -33,6 +33,15 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             _caseCB.Checked = _model.CaseSensitivePath;
             _model.PropertyChanged += Model_PropertyChanged;
             RefreshList();
+            // the explorer fills the finder through the tools
+            CatwsViewTools.Instance().ComponentViewer = this;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                CatwsViewTools.Instance().ComponentViewer = null;
+            base.Dispose(disposing);
         }
 
         /// <summary>
