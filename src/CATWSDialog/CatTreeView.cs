@@ -30,7 +30,7 @@ namespace QuavaNex.VisualStudio.CATWSDialog
             get { return _selectedNodes; }
             set
             {
-                _selectedNodes = value ?? new List<TreeNode>();
+                _selectedNodes = value;
                 Invalidate();
             }
         }
