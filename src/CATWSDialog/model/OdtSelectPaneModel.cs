@@ -49,14 +49,14 @@ namespace QuavaNex.VisualStudio.CATWSDialog.model
         public List<string> SelectedTestCases { get; private set; }
 
         /// <summary>
-        /// Writes the selected test cases to the list file and returns its path
+        /// Writes the selected test cases, in the workspace order, to the list file and returns its path
         /// </summary>
         public string OdtListFile
         {
             get
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(ListFile));
-                File.WriteAllLines(ListFile, SelectedTestCases);
+                File.WriteAllLines(ListFile, TestCases.Where(t => SelectedTestCases.Contains(t)));
                 return ListFile;
             }
         }
