@@ -1,29 +1,54 @@
-using System;
-using System.Collections.Generic;
+using System.Xml.Linq;
 
 namespace QuavaNex.VisualStudio.CATWSDialog.model
 {
     /// <summary>
-    /// Model of a wizard page
+    /// mkodt options of the internal replay (mkodtjobs): number of jobs, memory check, coverage,
+    /// kept in ODTOptions.xml beside the options of the public pane
     /// </summary>
-    public class OdtIntOptionPaneModel
+    public class OdtIntOptionPaneModel : OdtOptionPaneModel
     {
-        public string NumberOfJobs { get; set; }
+        private string _numberOfJobs = "1";
 
-        public bool WithReplayMemoryCheck { get; set; }
-
-        public bool WithCoverage { get; set; }
-
-        public string OthersOptions { get; set; }
-
-        public string GetOptions
+        /// <summary>
+        /// Number of mkodt jobs run at once ("1": one mkodt)
+        /// </summary>
+        public string NumberOfJobs
         {
-            get { throw new NotImplementedException("WPF: task list dialogs, the WPF explorer and new/open forms, wizard pages, images"); }
+            get { return _numberOfJobs; }
+            set { _numberOfJobs = string.IsNullOrWhiteSpace(value) ? "1" : value.Trim(); }
         }
 
-        public void SaveOptions()
+        /// <summary>
+        /// Replay with the memory check (-B MemoryCheck)
+        /// </summary>
+        public bool WithReplayMemoryCheck { get; set; }
+
+        /// <summary>
+        /// Replay measuring the code coverage (MemoryCheckCoverage=1)
+        /// </summary>
+        public bool WithCoverage { get; set; }
+
+        /// <summary>
+        /// The options added to the mkodt / mkodtjobs command line: the number of jobs (-j), then the user's options
+        /// </summary>
+        public string GetOptions
         {
-            throw new NotImplementedException("WPF: task list dialogs, the WPF explorer and new/open forms, wizard pages, images");
+            get { return (NumberOfJobs != "1" ? " -j " + NumberOfJobs : "") + OthersOptions; }
+        }
+
+        protected override void ReadOptions(XElement root)
+        {
+            NumberOfJobs = (string)root.Element("NumberOfJobs");
+            WithReplayMemoryCheck = (bool?)root.Element("WithReplayMemoryCheck") ?? false;
+            WithCoverage = (bool?)root.Element("WithCoverage") ?? false;
+        }
+
+        protected override void WriteOptions(XElement root)
+        {
+            root.SetElementValue("NumberOfJobs", NumberOfJobs);
+            root.SetElementValue("WithReplayMemoryCheck", WithReplayMemoryCheck);
+            root.SetElementValue("WithCoverage", WithCoverage);
         }
     }
 }
