@@ -16,6 +16,8 @@ namespace VisualStudioStandIn
             Dte = StandIn.Create<DTE>();
             _services[typeof(DTE)] = Dte;
             _services[typeof(_DTE)] = Dte;
+            // the output window tells its kind, by which the extension finds its frame to show it
+            StandIn.Of(((EnvDTE80.DTE2)Dte).ToolWindows.OutputWindow.Parent).Handlers["get_ObjectKind"] = args => Constants.vsWindowKindOutput;
         }
 
         public DTE Dte { get; private set; }
