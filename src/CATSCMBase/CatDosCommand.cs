@@ -125,19 +125,28 @@ namespace QuavaNex.VisualStudio.CATSCMBase
             return clone;
         }
 
+        /// <summary>
+        /// A line of the output (the output and error lines come on two threads)
+        /// </summary>
         public virtual void Process_OutputDataReceived(object sendingprocess, DataReceivedEventArgs outline)
         {
             if (outline == null || outline.Data == null) return;
-            Trace.AppendLine(outline.Data);
+            lock (Trace)
+            {
+                Trace.AppendLine(outline.Data);
+            }
             OutputPane?.OutputString(outline.Data + Environment.NewLine);
         }
 
         public virtual void Process_ErrorDataReceived(object sendingprocess, DataReceivedEventArgs outline)
         {
             if (outline == null || outline.Data == null) return;
-            _errors.AppendLine(outline.Data);
-            Errtrace += outline.Data + Environment.NewLine;
-            Trace.AppendLine(outline.Data);
+            lock (Trace)
+            {
+                _errors.AppendLine(outline.Data);
+                Errtrace += outline.Data + Environment.NewLine;
+                Trace.AppendLine(outline.Data);
+            }
             OutputPane?.OutputString(outline.Data + Environment.NewLine);
         }
     }

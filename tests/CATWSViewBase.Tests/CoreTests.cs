@@ -180,6 +180,15 @@ namespace CATWSViewBase.Tests
             Assert.Equal(new object[] { vsTaskPriority.vsTaskPriorityHigh, "A.obj", 7 }, new[] { tasks[2][1], tasks[2][4], tasks[2][5] });
         }
 
+        [Fact]
+        public void OnlyPathsInTheWorkspaceBecomeRelative()
+        {
+            string file = Path.Combine(Root, "Fw", "Mod.m", "src", "A.cpp");
+            Assert.Equal(Path.Combine("Fw", "Mod.m", "src", "A.cpp"), CatToolServices.FromFullPathToRelative(file));
+            string sibling = Path.Combine(Root + "_old", "Fw", "A.cpp");
+            Assert.Equal(sibling, CatToolServices.FromFullPathToRelative(sibling));
+        }
+
         private static string PaneText(CatDosCommand cmd)
         {
             return StandIn.Of(cmd.OutputPane).Text("OutputString");

@@ -59,10 +59,9 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         public static string FromFullPathToRelative(string fullPath)
         {
             string workspace = Instance.CurrentWorkspacePath;
-            if (string.IsNullOrEmpty(workspace) || string.IsNullOrEmpty(fullPath)
-                || !fullPath.StartsWith(workspace, StringComparison.OrdinalIgnoreCase))
-                return fullPath;
-            return fullPath.Substring(workspace.Length).TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+            if (string.IsNullOrEmpty(workspace) || fullPath == null) return fullPath;
+            string root = workspace.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            return fullPath.StartsWith(root, StringComparison.OrdinalIgnoreCase) ? fullPath.Substring(root.Length) : fullPath;
         }
 
         /// <summary>
@@ -155,7 +154,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         public Dictionary<string, string> afterChangeDictionary { get; set; }
 
         /// <summary>
-        /// The TCK environment as NAME=VALUE lines
+        /// The environment the commands run with as NAME=VALUE lines
         /// </summary>
         public string BuildEnv
         {
@@ -195,7 +194,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         public List<Guid> CancelList { get; } = new List<Guid>();
 
         /// <summary>
-        /// Value of a variable of the TCK environment (of the process environment until one is known)
+        /// Value of a variable of the environment the commands run with (the process environment until
+        /// tck_init or tck_profile ran)
         /// </summary>
         public string GetEnvValue(string name)
         {
@@ -253,13 +253,12 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         }
 
         /// <summary>
-        /// What tck_list prints: the tool levels, one a line
+        /// What tck_list prints: the tool levels, one a line; nothing when it fails
         /// </summary>
         public string TckList(string options)
         {
             var cmd = new CatDosCommand("TCK", "tck_list" + options, "TCK list") { RegisterTrace = false };
-            ExecuteDosCommand(cmd);
-            return cmd.Trace.ToString();
+            return ExecuteDosCommand(cmd) == 0 ? cmd.Trace.ToString() : "";
         }
 
         /// <summary>
