@@ -1,6 +1,7 @@
 // Stand-in for the Visual Studio host (Visual Studio cannot run here): the service provider that the extension
 // reaches through CatToolServices.Instance.ServiceProvider. GetService(typeof(DTE)) and typeof(_DTE) give one DTE;
 // any other service type gives one stand-in of that type. Each stand-in is a StandIn object (see StandIn.cs).
+// The output window tells the kind Visual Studio gives it (EnvDTE.Constants.vsWindowKindOutput).
 using System;
 using System.Collections.Generic;
 using EnvDTE;
