@@ -1,6 +1,7 @@
 // Stand-in for the Visual Studio host (Visual Studio cannot run here): the service provider that the extension
 // reaches through CatToolServices.Instance.ServiceProvider. GetService(typeof(DTE)) and typeof(_DTE) give one DTE;
 // any other service type gives one stand-in of that type. Each stand-in is a StandIn object (see StandIn.cs).
+// The output window tells the kind Visual Studio gives it (EnvDTE.Constants.vsWindowKindOutput).
 using System;
 using System.Collections.Generic;
 using EnvDTE;
@@ -16,6 +17,8 @@ namespace VisualStudioStandIn
             Dte = StandIn.Create<DTE>();
             _services[typeof(DTE)] = Dte;
             _services[typeof(_DTE)] = Dte;
+            // the output window tells its kind, by which the extension finds its frame to show it
+            StandIn.Of(((EnvDTE80.DTE2)Dte).ToolWindows.OutputWindow.Parent).Handlers["get_ObjectKind"] = args => Constants.vsWindowKindOutput;
         }
 
         public DTE Dte { get; private set; }
