@@ -11,9 +11,6 @@ using QuavaNex.VisualStudio.CATWSViewBase;
 using VisualStudioStandIn;
 using Xunit;
 
-// The tests share the extension's singletons (CatToolServices, its queue, CatwsViewTools): one test at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace CATWSViewBase.Tests
 {
     /// <summary>
