@@ -1,5 +1,5 @@
-using System;
 using EnvDTE;
+using Microsoft.VisualStudio.VCProjectEngine;
 
 namespace QuavaNex.VisualStudio.CATDSProjectEngine2012
 {
@@ -15,14 +15,38 @@ namespace QuavaNex.VisualStudio.CATDSProjectEngine2012
             return _instance;
         }
 
+        /// <summary>
+        /// Sets the include directories of the C++ compiler in every configuration of the project
+        /// </summary>
         public static void ChangePrjIncludePath(Project project, string includePath)
         {
-            throw new NotImplementedException("Model: workspace objects, settings and MRU, new framework/module/data, project engine");
+            var vcProject = project.Object as VCProject;
+            if (vcProject == null)
+                return;
+
+            foreach (VCConfiguration configuration in (IVCCollection)vcProject.Configurations)
+            {
+                var compilerTool = ((IVCCollection)configuration.Tools).Item("VCCLCompilerTool") as VCCLCompilerTool;
+                if (compilerTool != null)
+                    compilerTool.AdditionalIncludeDirectories = includePath;
+            }
         }
 
+        /// <summary>
+        /// Sets the program the debugger starts in every configuration of the project
+        /// </summary>
         public void AssociateExeToPrj(Project project, string exePath)
         {
-            throw new NotImplementedException("Model: workspace objects, settings and MRU, new framework/module/data, project engine");
+            var vcProject = project.Object as VCProject;
+            if (vcProject == null)
+                return;
+
+            foreach (VCConfiguration configuration in (IVCCollection)vcProject.Configurations)
+            {
+                var debugSettings = configuration.DebugSettings as VCDebugSettings;
+                if (debugSettings != null)
+                    debugSettings.Command = exePath;
+            }
         }
     }
 }
