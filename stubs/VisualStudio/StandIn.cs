@@ -34,6 +34,10 @@ namespace VisualStudioStandIn
 
         public static object Create(Type type)
         {
+            // a proxy stands for an interface or a MarshalByRefObject: an object-typed value (e.g. Project.Object) is
+            // the latter, which casts to any interface
+            if (!type.IsInterface && !typeof(MarshalByRefObject).IsAssignableFrom(type))
+                type = typeof(MarshalByRefObject);
             return new StandIn(type).GetTransparentProxy();
         }
 
