@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using EnvDTE;
 using Microsoft.VisualStudio.VCProjectEngine;
@@ -18,12 +19,17 @@ namespace CATWSViewBase.Tests
 {
     public class ModelTests : TempFolder
     {
-        public ModelTests()
+        /// <summary>
+        /// Runs when the test assembly loads, before any test: as the package does at start, the VS host is given
+        /// first, so that CatwsViewTools, which keeps the provider it finds when first created, keeps this one
+        /// </summary>
+        [ModuleInitializer]
+        internal static void GiveTheHostFirst()
         {
-            // CatwsViewTools keeps the provider it finds when first created: one is there before it
-            if (CatToolServices.Instance.ServiceProvider == null)
-                CatToolServices.Instance.ServiceProvider = new VsHost();
+            CatToolServices.Instance.ServiceProvider = FirstHost;
         }
+
+        private static readonly VsHost FirstHost = new VsHost();
 
         /// <summary>
         /// Runs a job that asks a name in a CatInputBox: types the name and clicks OK. Message boxes shown meanwhile
@@ -181,8 +187,6 @@ namespace CATWSViewBase.Tests
         [Fact]
         public void GenerateIntellisenseGivesTheFrameworkProjectTheIncludePathsOfItsHeaderDir()
         {
-            var host = (VsHost)typeof(CatwsViewTools).GetField("_serviceProvider", BindingFlags.NonPublic | BindingFlags.Instance)
-                                                       .GetValue(CatwsViewTools.Instance());
             Environment.SetEnvironmentVariable("MkmkOS_VAR", "win_b64");
             string headerDir = Path.Combine(MakeFramework("FwA"), "ImportedInterfaces", CatToolServices.Instance.GetEnvValue("MkmkOS_VAR"));
             Directory.CreateDirectory(headerDir);
@@ -197,7 +201,7 @@ namespace CATWSViewBase.Tests
             StandIn.Of(folder.ProjectItems).Handlers["GetEnumerator"] = a => new[] { item }.GetEnumerator();
             var configurations = new[] { StandIn.Create<VCConfiguration>(), StandIn.Create<VCConfiguration>() };
             StandIn.Of(((VCProject)fwProject.Object).Configurations).Handlers["GetEnumerator"] = a => configurations.GetEnumerator();
-            StandIn projects = StandIn.Of(host.Dte.Solution.Projects);
+            StandIn projects = StandIn.Of(FirstHost.Dte.Solution.Projects);
             projects.Handlers["GetEnumerator"] = a => new[] { folder }.GetEnumerator();
             try
             {
@@ -226,5 +230,16 @@ namespace CATWSViewBase.Tests
             Assert.Equal(projectType, CatwsViewTools.ProjectTypeFromImakeFile(imake, ref dllName));
             Assert.Equal("GeoTool", dllName);
         }
+    }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>
+    /// Marks a module initializer (the attribute is not in .NET Framework 4.8; the compiler only needs its name)
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
     }
 }
