@@ -100,7 +100,7 @@ namespace CATWSViewBase.Tests
         }
 
         [Fact]
-        public void NewDataFolderIsOneTheTreeShowsAsData()
+        public void NewDataFolderShowsInTheTreeAsData()
         {
             string fw = MakeFramework("FwA");
 
