@@ -217,6 +217,20 @@ namespace CATWSViewBase.Tests
                              ((VCCLCompilerTool)((IVCCollection)configuration.Tools).Item("VCCLCompilerTool")).AdditionalIncludeDirectories);
         }
 
+        [Fact]
+        public void JunctionPointShowsTheTargetFolderAndIsNotOverwritten()
+        {
+            string target = Path.Combine(Root, "FwA", "Web.mweb", "src");
+            Directory.CreateDirectory(target);
+            File.WriteAllText(Path.Combine(target, "index.html"), "<html/>");
+            string link = Path.Combine(Root, "src");
+
+            JunctionPoint.Create(link, target, false);
+
+            Assert.Equal("<html/>", File.ReadAllText(Path.Combine(link, "index.html")));
+            Assert.Throws<IOException>(() => JunctionPoint.Create(link, Root, false));
+        }
+
         [Theory]
         [InlineData("BUILT_OBJECT_TYPE=LOAD MODULE", 1)]
         [InlineData("BUILT_OBJECT_TYPE = SHARED LIBRARY", 3)]
