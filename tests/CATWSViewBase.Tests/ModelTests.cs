@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using EnvDTE;
 using Microsoft.VisualStudio.VCProjectEngine;
@@ -20,16 +19,15 @@ namespace CATWSViewBase.Tests
     public class ModelTests : TempFolder
     {
         /// <summary>
-        /// Runs when the test assembly loads, before any test: as the package does at start, the VS host is given
-        /// first, so that CatwsViewTools, which keeps the provider it finds when first created, keeps this one
+        /// The VS host that CatwsViewTools works with: it keeps the provider it found when first created, which
+        /// depends on the tests run before; this one is given to it
         /// </summary>
-        [ModuleInitializer]
-        internal static void GiveTheHostFirst()
+        private static VsHost ToolsHost()
         {
-            CatToolServices.Instance.ServiceProvider = FirstHost;
+            var host = new VsHost();
+            typeof(CatwsViewTools).GetField("_serviceProvider", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(CatwsViewTools.Instance(), host);
+            return host;
         }
-
-        private static readonly VsHost FirstHost = new VsHost();
 
         /// <summary>
         /// Runs a job that asks a name in a CatInputBox: types the name and clicks OK. Message boxes shown meanwhile
@@ -187,6 +185,7 @@ namespace CATWSViewBase.Tests
         [Fact]
         public void GenerateIntellisenseGivesTheFrameworkProjectTheIncludePathsOfItsHeaderDir()
         {
+            CatToolServices.Instance.afterChangeDictionary = null;
             Environment.SetEnvironmentVariable("MkmkOS_VAR", "win_b64");
             string headerDir = Path.Combine(MakeFramework("FwA"), "ImportedInterfaces", CatToolServices.Instance.GetEnvValue("MkmkOS_VAR"));
             Directory.CreateDirectory(headerDir);
@@ -201,16 +200,8 @@ namespace CATWSViewBase.Tests
             StandIn.Of(folder.ProjectItems).Handlers["GetEnumerator"] = a => new[] { item }.GetEnumerator();
             var configurations = new[] { StandIn.Create<VCConfiguration>(), StandIn.Create<VCConfiguration>() };
             StandIn.Of(((VCProject)fwProject.Object).Configurations).Handlers["GetEnumerator"] = a => configurations.GetEnumerator();
-            StandIn projects = StandIn.Of(FirstHost.Dte.Solution.Projects);
-            projects.Handlers["GetEnumerator"] = a => new[] { folder }.GetEnumerator();
-            try
-            {
-                CatwsViewTools.AddIntellisense(Root, false);
-            }
-            finally
-            {
-                projects.Handlers.Remove("GetEnumerator");
-            }
+            StandIn.Of(ToolsHost().Dte.Solution.Projects).Handlers["GetEnumerator"] = a => new[] { folder }.GetEnumerator();
+            CatwsViewTools.AddIntellisense(Root, false);
 
             foreach (VCConfiguration configuration in configurations)
                 Assert.Equal(@"C:\ws\FwA\PublicInterfaces;C:\preq\FwB\PublicInterfaces;",
@@ -244,16 +235,5 @@ namespace CATWSViewBase.Tests
             Assert.Equal(projectType, CatwsViewTools.ProjectTypeFromImakeFile(imake, ref dllName));
             Assert.Equal("GeoTool", dllName);
         }
-    }
-}
-
-namespace System.Runtime.CompilerServices
-{
-    /// <summary>
-    /// Marks a module initializer (the attribute is not in .NET Framework 4.8; the compiler only needs its name)
-    /// </summary>
-    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
-    internal sealed class ModuleInitializerAttribute : Attribute
-    {
     }
 }
