@@ -20,7 +20,6 @@ namespace CATWSViewBase.Tests
     {
         public CoreTests()
         {
-            CatToolServices.Instance.ServiceProvider = new VsHost();
             CatToolServices.Instance.CurrentWorkspacePath = Root;
             CatToolServices.Instance.afterChangeDictionary = null;
         }

@@ -187,12 +187,10 @@ namespace CATWSViewBase.Tests
         [Fact]
         public void StatusBarShowsAndClearsTheText()
         {
-            var host = new VsHost();
-            CatToolServices.Instance.ServiceProvider = host;
             CatInfoDlgManager.UpdateStatusBar("Building tree ...");
-            Assert.Equal("Building tree ...", host.Dte.StatusBar.Text);
+            Assert.Equal("Building tree ...", Host.Dte.StatusBar.Text);
             CatInfoDlgManager.ClearStatusBar();
-            Assert.Contains(StandIn.Of(host.Dte.StatusBar).Calls, c => c.Key == "Clear");
+            Assert.Contains(StandIn.Of(Host.Dte.StatusBar).Calls, c => c.Key == "Clear");
         }
     }
 }

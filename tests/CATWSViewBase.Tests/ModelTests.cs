@@ -19,17 +19,6 @@ namespace CATWSViewBase.Tests
     public class ModelTests : TempFolder
     {
         /// <summary>
-        /// The VS host that CatwsViewTools works with: it keeps the provider it found when first created, which
-        /// depends on the tests run before; this one is given to it
-        /// </summary>
-        private static VsHost ToolsHost()
-        {
-            var host = new VsHost();
-            typeof(CatwsViewTools).GetField("_serviceProvider", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(CatwsViewTools.Instance(), host);
-            return host;
-        }
-
-        /// <summary>
         /// Runs a job that asks a name in a CatInputBox: types the name and clicks OK. Message boxes shown meanwhile
         /// are closed; their captions are returned.
         /// </summary>
@@ -200,7 +189,7 @@ namespace CATWSViewBase.Tests
             StandIn.Of(folder.ProjectItems).Handlers["GetEnumerator"] = a => new[] { item }.GetEnumerator();
             var configurations = new[] { StandIn.Create<VCConfiguration>(), StandIn.Create<VCConfiguration>() };
             StandIn.Of(((VCProject)fwProject.Object).Configurations).Handlers["GetEnumerator"] = a => configurations.GetEnumerator();
-            StandIn.Of(ToolsHost().Dte.Solution.Projects).Handlers["GetEnumerator"] = a => new[] { folder }.GetEnumerator();
+            StandIn.Of(Host.Dte.Solution.Projects).Handlers["GetEnumerator"] = a => new[] { folder }.GetEnumerator();
             CatwsViewTools.AddIntellisense(Root, false);
 
             foreach (VCConfiguration configuration in configurations)

@@ -1,10 +1,13 @@
 using System;
 using System.IO;
+using System.Reflection;
+using QuavaNex.VisualStudio.CATWSViewBase;
+using VisualStudioStandIn;
 
 namespace CATWSViewBase.Tests
 {
     /// <summary>
-    /// A workspace folder made for one test and removed after it
+    /// A workspace folder made for one test and removed after it, and the VS host of the test
     /// </summary>
     public abstract class TempFolder : IDisposable
     {
@@ -12,9 +15,16 @@ namespace CATWSViewBase.Tests
         {
             Root = Path.Combine(Path.GetTempPath(), "catws_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Root);
+
+            // CatwsViewTools keeps the provider it found when first created: it is given this test's host too
+            Host = new VsHost();
+            CatToolServices.Instance.ServiceProvider = Host;
+            typeof(CatwsViewTools).GetField("_serviceProvider", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(CatwsViewTools.Instance(), Host);
         }
 
         protected string Root { get; private set; }
+
+        protected VsHost Host { get; private set; }
 
         /// <summary>
         /// A framework (a folder with an IdentityCard) holding the given sub-folders

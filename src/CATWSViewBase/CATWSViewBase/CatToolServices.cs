@@ -349,10 +349,14 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
             var watch = Stopwatch.StartNew();
             bool killed = false;
+            using (var outputsEnded = new CountdownEvent(2))
             using (var process = new System.Diagnostics.Process { StartInfo = psi })
             {
+                DataReceivedEventHandler outputEnd = (sender, e) => { if (e.Data == null && !outputsEnded.IsSet) outputsEnded.Signal(); };
                 process.OutputDataReceived += cmd.Process_OutputDataReceived;
                 process.ErrorDataReceived += cmd.Process_ErrorDataReceived;
+                process.OutputDataReceived += outputEnd;
+                process.ErrorDataReceived += outputEnd;
                 process.Start();
                 process.BeginOutputReadLine();
                 process.BeginErrorReadLine();
@@ -364,8 +368,10 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                         process.Kill();
                         killed = true;
                     }
-                    process.WaitForExit();
                     cmd.ExitCode = process.ExitCode;
+                    // the last lines are still on their way; a process the command left running may keep the
+                    // outputs open, so their end is not waited for ever
+                    outputsEnded.Wait(5000);
                 }
                 catch (InvalidOperationException)
                 {
