@@ -52,8 +52,6 @@ namespace QuavaNex.VisualStudio.CATSCMBase
 
         public bool EnableRestart { get; set; }
 
-        public bool CanBeRestarted { get; set; }
-
         public bool CanBeKilled { get; set; }
 
         public bool RegisterTrace { get; set; }

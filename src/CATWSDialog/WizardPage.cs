@@ -11,11 +11,8 @@ namespace QuavaNex.VisualStudio.CATWSDialog
         public WizardPage(UIElement page, object model)
         {
             Page = page;
-            Model = model;
         }
 
         public UIElement Page { get; private set; }
-
-        public object Model { get; private set; }
     }
 }

@@ -9,7 +9,6 @@ namespace QuavaNex.VisualStudio.CATWSInterop
             WorkspaceName = workspaceName;
             ScmElementPath = scmElementPath;
             CmdId = cmdId;
-            Info = info;
         }
 
         public CATCommands CmdId { get; private set; }
@@ -17,7 +16,5 @@ namespace QuavaNex.VisualStudio.CATWSInterop
         public string WorkspaceName { get; private set; }
 
         public string ScmElementPath { get; private set; }
-
-        public string Info { get; private set; }
     }
 }

@@ -8,16 +8,10 @@ namespace QuavaNex.VisualStudio.CATWSInterop
         {
             Command = command;
             Status = status;
-            Step = step;
-            Message = message;
         }
 
         public IDosCommand Command { get; private set; }
 
         public cmdStatus Status { get; private set; }
-
-        public stepStatus Step { get; private set; }
-
-        public string Message { get; private set; }
     }
 }
