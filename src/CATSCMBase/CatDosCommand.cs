@@ -9,8 +9,8 @@ namespace QuavaNex.VisualStudio.CATSCMBase
 {
     /// <summary>
     /// A command line run through the Windows command processor, in the TCK environment of the workspace.
-    /// CatToolServices runs it, now or in its queue; the lines it prints reach Process_OutputDataReceived
-    /// and Process_ErrorDataReceived.
+    /// CatToolServices runs it, now or in its queue; the lines it prints are kept in its trace and reach
+    /// Process_OutputDataReceived and Process_ErrorDataReceived.
     /// </summary>
     public class CatDosCommand : IDosCommand
     {
@@ -23,6 +23,7 @@ namespace QuavaNex.VisualStudio.CATSCMBase
             CommandDescription = description;
             UUId = Guid.NewGuid();
             RegisterTrace = true;
+            CanBeKilled = true;
             Trace = new StringBuilder();
             Errtrace = "";
         }
@@ -124,27 +125,32 @@ namespace QuavaNex.VisualStudio.CATSCMBase
         }
 
         /// <summary>
-        /// A line of the output (the output and error lines come on two threads)
+        /// Keeps a line the command printed in its trace, whatever its handlers do with it
+        /// (the output and error lines come on two threads)
+        /// </summary>
+        internal void AddToTrace(string line, bool error)
+        {
+            lock (Trace)
+            {
+                Trace.AppendLine(line);
+                if (!error) return;
+                _errors.AppendLine(line);
+                Errtrace += line + Environment.NewLine;
+            }
+        }
+
+        /// <summary>
+        /// A line of the output, shown in the output pane
         /// </summary>
         public virtual void Process_OutputDataReceived(object sendingprocess, DataReceivedEventArgs outline)
         {
             if (outline == null || outline.Data == null) return;
-            lock (Trace)
-            {
-                Trace.AppendLine(outline.Data);
-            }
             OutputPane?.OutputString(outline.Data + Environment.NewLine);
         }
 
         public virtual void Process_ErrorDataReceived(object sendingprocess, DataReceivedEventArgs outline)
         {
             if (outline == null || outline.Data == null) return;
-            lock (Trace)
-            {
-                _errors.AppendLine(outline.Data);
-                Errtrace += outline.Data + Environment.NewLine;
-                Trace.AppendLine(outline.Data);
-            }
             OutputPane?.OutputString(outline.Data + Environment.NewLine);
         }
     }

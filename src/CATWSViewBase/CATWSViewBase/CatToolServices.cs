@@ -72,14 +72,15 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
             if (string.IsNullOrEmpty(line)) return;
             string lowerline = line.ToLowerInvariant();
-            if (!lowerline.Contains(": error ") && !lowerline.Contains(": warning ")
-                && !lowerline.Contains(": fatal error "))
-                return;
+            int keyword = new[] { ": error ", ": warning ", ": fatal error " }.Select(k => lowerline.IndexOf(k, StringComparison.Ordinal))
+                                                                              .Where(i => i >= 0).DefaultIfEmpty(-1).Min();
+            if (keyword < 0) return;
 
-            int open = line.IndexOf("(", StringComparison.Ordinal);
-            if (open < 0) return;
-            int close = line.IndexOf(")", open, StringComparison.Ordinal);
+            // the path may hold parentheses itself (Program Files (x86)): it ends at the (line) before the keyword
+            int close = line.LastIndexOf(")", keyword, StringComparison.Ordinal);
             if (close < 0) return;
+            int open = line.LastIndexOf("(", close, StringComparison.Ordinal);
+            if (open < 0) return;
 
             string path = line.Substring(0, open);
             int lineNumber;
@@ -328,11 +329,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         /// </summary>
         private void Run(CatDosCommand cmd)
         {
-            if (IsCancelled(cmd))
-            {
-                IDEEventManager.Instance().SendEvent(new IDEEventArgs(cmd, cmdStatus.cmdCancelled, stepStatus.stepCanceled, ""));
-                return;
-            }
+            // the task list told it was cancelled when it was
+            if (IsCancelled(cmd)) return;
             IDEEventManager.Instance().SendEvent(new IDEEventArgs(cmd, cmdStatus.cmdRunning, stepStatus.stepNone, ""));
 
             ProcessStartInfo psi = PsiInit;
@@ -352,11 +350,10 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             using (var outputsEnded = new CountdownEvent(2))
             using (var process = new System.Diagnostics.Process { StartInfo = psi })
             {
-                DataReceivedEventHandler outputEnd = (sender, e) => { if (e.Data == null && !outputsEnded.IsSet) outputsEnded.Signal(); };
+                process.OutputDataReceived += (sender, e) => Received(cmd, e.Data, false, outputsEnded);
+                process.ErrorDataReceived += (sender, e) => Received(cmd, e.Data, true, outputsEnded);
                 process.OutputDataReceived += cmd.Process_OutputDataReceived;
                 process.ErrorDataReceived += cmd.Process_ErrorDataReceived;
-                process.OutputDataReceived += outputEnd;
-                process.ErrorDataReceived += outputEnd;
                 process.Start();
                 process.BeginOutputReadLine();
                 process.BeginErrorReadLine();
@@ -383,6 +380,17 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
             IDEEventManager.Instance().SendEvent(new IDEEventArgs(cmd, killed ? cmdStatus.cmdCancelled : cmdStatus.cmdEnded,
                                                                   killed ? stepStatus.stepCanceled : stepStatus.stepNone, ""));
+        }
+
+        /// <summary>
+        /// A line of the command is kept in its trace; the end of an output is counted
+        /// </summary>
+        private static void Received(CatDosCommand cmd, string line, bool error, CountdownEvent outputsEnded)
+        {
+            if (line != null)
+                cmd.AddToTrace(line, error);
+            else if (!outputsEnded.IsSet)
+                outputsEnded.Signal();
         }
 
         private bool IsCancelled(IDosCommand cmd)
