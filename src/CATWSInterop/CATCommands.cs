@@ -10,10 +10,7 @@ namespace QuavaNex.VisualStudio.CATWSInterop
         Activate,
         CATCMDIDActiveQueue,
         CATCMDIDCommandPromptRT,
-        CATCMD_CMDPROMPT,
-        CATCMD_EXPLORE,
         CATCMD_IMPORTRT,
-        CATCMD_REFRESH,
         CATCmdIDBuildSelection,
         CATCmdIDExplore,
         CATWSViewChanged,
@@ -34,8 +31,17 @@ namespace QuavaNex.VisualStudio.CATWSInterop
         RefreshView,
         SETCONFIGURATION,
         WORKSPACECREATION,
-        catCmdErrMsg,
         catNewWorkspace,
-        catOpenWorkspace
+        catOpenWorkspace,
+
+        // other names of the requests above, under which their senders send them
+        /// <summary>the explorer menu's Command prompt: the build-time prompt of the selected nodes</summary>
+        CATCMD_CMDPROMPT = CATCmdIDBuildSelection,
+        /// <summary>the explorer menu's Explore: the folders of the selected nodes</summary>
+        CATCMD_EXPLORE = CATCmdIDExplore,
+        /// <summary>the explorer menu's Refresh: the tree is read again</summary>
+        CATCMD_REFRESH = RefreshToolBar,
+        /// <summary>the task list's Parse result: the compiler lines of the text go to the error list</summary>
+        catCmdErrMsg = OnCatEvent
     }
 }

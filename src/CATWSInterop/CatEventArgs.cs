@@ -7,7 +7,8 @@ namespace QuavaNex.VisualStudio.CATWSInterop
         public CatEventArgs(string workspaceName, string scmElementPath, CATCommands cmdId, string info)
         {
             WorkspaceName = workspaceName;
-            ScmElementPath = scmElementPath;
+            // a request that names no element carries its text there (the summary that Parse result sends)
+            ScmElementPath = string.IsNullOrEmpty(scmElementPath) ? info : scmElementPath;
             CmdId = cmdId;
         }
 
