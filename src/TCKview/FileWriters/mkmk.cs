@@ -121,7 +121,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             if (string.IsNullOrEmpty(fwName)) throw new ArgumentNullException("fwName");
 
             string cmd = "mkice -F " + fwName;
-            CatDosCommand cdc = new MkmkDosCmd(CATWSViewBase_nls.EditIdCard, cmd, CATWSViewBase_nls.EditId) { Category = "MKMK", EnableRestart = true };
+            CatDosCommand cdc = new MkmkDosCmd(CATWSViewBase_nls.EditIdCard, cmd, CATWSViewBase_nls.EditId) { OutputPane = CatwsViewTools.Instance().GetBuildOutputPane("Mkmk"), Category = "MKMK", EnableRestart = true };
 
             CatToolServices.Instance.AddInQueueDosCmd(cdc);
         }
