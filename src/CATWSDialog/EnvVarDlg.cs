@@ -35,7 +35,8 @@ namespace QuavaNex.VisualStudio.CATWSDialog
         }
 
         /// <summary>
-        /// Writes the variables shown to env.dat and returns how many were added, changed or removed
+        /// Writes the variables shown to env.dat, gives them to the environment the commands run with,
+        /// and returns how many were added, changed or removed
         /// </summary>
         public int OverwriteEnvironment()
         {
@@ -54,6 +55,9 @@ namespace QuavaNex.VisualStudio.CATWSDialog
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(EnvFile));
                 File.WriteAllLines(EnvFile, after.Select(v => v.Key + "=" + v.Value));
+                // over the TCK environment, as MkMkEngineUI joins the two
+                var services = CatToolServices.Instance;
+                services.afterChangeDictionary = services.OverWriteEnvironment(services.BuildEnv + CompleteVarList());
             }
             return changes;
         }
