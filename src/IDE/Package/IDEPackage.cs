@@ -13,11 +13,16 @@ using QuavaNex.VisualStudio.IDE.Application.Shell.Services;
 using QuavaNex.VisualStudio.IDE.Business.Shell.Services;
 using Task = System.Threading.Tasks.Task;
 
+// the image resources of the explorer are read through System.Resources.Extensions 8.0.0.0, which the VSIX holds
+[assembly: ProvideBindingRedirection(AssemblyName = "System.Resources.Extensions", PublicKeyToken = "cc7b13ffcd2ddd51",
+    OldVersionLowerBound = "0.0.0.0", OldVersionUpperBound = "8.0.0.0", NewVersion = "8.0.0.0",
+    CodeBase = @"$PackageFolder$\System.Resources.Extensions.dll")]
+
 namespace QuavaNex.VisualStudio.IDE.Package
 {
     /// <summary>
     /// The package Visual Studio loads: the workspace explorer, the component finder and the task list tool windows,
-    /// the command View.WorkspaceExplorer3DS (IDEPackage.vsct) and the services of the workspace tools
+    /// the commands View.WorkspaceExplorer3DS and View.TaskList3DS (IDEPackage.vsct) and the services of the workspace tools
     /// </summary>
     [PackageRegistration(UseManagedResourcesOnly = true, AllowsBackgroundLoading = true)]
     [ProvideMenuResource("Menus.ctmenu", 1)]
@@ -42,7 +47,12 @@ namespace QuavaNex.VisualStudio.IDE.Package
         public const int WorkspaceExplorer3DSId = 0x0100;
 
         /// <summary>
-        /// Sets the services of the workspace tools going and handles the command that shows the explorer
+        /// View.TaskList3DS (cmdidTaskList3DS of IDEPackage.vsct)
+        /// </summary>
+        public const int TaskList3DSId = 0x0101;
+
+        /// <summary>
+        /// Sets the services of the workspace tools going and handles the commands that show the explorer and the task list
         /// </summary>
         protected override async Task InitializeAsync(CancellationToken cancellationToken, IProgress<ServiceProgressData> progress)
         {
@@ -58,8 +68,9 @@ namespace QuavaNex.VisualStudio.IDE.Package
             AddService(typeof(IAnalyticsService), new AnalyticsService());
 
             var commandService = await GetServiceAsync(typeof(IMenuCommandService)) as OleMenuCommandService;
-            if (commandService != null)
-                commandService.AddCommand(new MenuCommand(ShowWorkspaceExplorer, new CommandID(CommandSet, WorkspaceExplorer3DSId)));
+            if (commandService == null) return;
+            commandService.AddCommand(new MenuCommand((sender, e) => ShowToolWindow(typeof(CatWSExplorerPane)), new CommandID(CommandSet, WorkspaceExplorer3DSId)));
+            commandService.AddCommand(new MenuCommand((sender, e) => ShowToolWindow(typeof(CatQueueCmdsPane)), new CommandID(CommandSet, TaskList3DSId)));
         }
 
         private void AddService(Type serviceType, object service)
@@ -68,13 +79,13 @@ namespace QuavaNex.VisualStudio.IDE.Package
         }
 
         /// <summary>
-        /// View.WorkspaceExplorer3DS: shows the workspace explorer, creating it the first time
+        /// View.WorkspaceExplorer3DS, View.TaskList3DS: shows the tool window, creating it the first time
         /// </summary>
-        private void ShowWorkspaceExplorer(object sender, EventArgs e)
+        private void ShowToolWindow(Type toolWindow)
         {
-            ToolWindowPane window = FindToolWindow(typeof(CatWSExplorerPane), 0, true);
+            ToolWindowPane window = FindToolWindow(toolWindow, 0, true);
             if (window == null || window.Frame == null)
-                throw new NotSupportedException("Cannot create the workspace explorer");
+                throw new NotSupportedException("Cannot create the tool window " + toolWindow.Name);
             ErrorHandler.ThrowOnFailure(((IVsWindowFrame)window.Frame).Show());
         }
     }
