@@ -7,6 +7,7 @@ using QuavaNex.VisualStudio.CATSCMBase;
 using QuavaNex.VisualStudio.CATWSDialog;
 using QuavaNex.VisualStudio.CATWSDialog.model;
 using QuavaNex.VisualStudio.CATWSViewBase;
+using VisualStudioStandIn;
 using Xunit;
 
 namespace CATWSViewBase.Tests
@@ -251,12 +252,10 @@ namespace CATWSViewBase.Tests
         }
 
         [Fact]
-        public void EnvironmentEditedReachesTheVariableList()
+        public void EnvironmentEditedIsSeenByTheRuntimeEnvironmentCommand()
         {
             Write(Path.Combine("ToolsData", "env.dat"), "A=1\nB=2\n\nC=x=y\n");
 
-            // as MkmkEngine.ManageEnvironment drives it
-            var dlg = new EnvVarDlg();
             var shown = WhenShown<EnvVarDlg>(form =>
             {
                 DataGridView grid = Find<DataGridView>(form, "_VarGrid");
@@ -265,14 +264,16 @@ namespace CATWSViewBase.Tests
                 grid.Rows.Add("D", "4");
                 PressOK(form);
             });
-            Assert.Equal(DialogResult.OK, dlg.ShowDialog());
+            MkmkEngine.ManageEnvironment();
             Check(shown);
-            Assert.Equal(3, dlg.OverwriteEnvironment());
-            dlg.Dispose();
 
             string list = EnvVarDlg.CompleteVarList();
             Assert.Equal(new[] { "A=1", "B=3", "D=4" }, list.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
             Assert.StartsWith(Environment.NewLine, list);
+            string mkenv = StandIn.Of(CatwsViewTools.Instance().GetBuildOutputPane("Mkmk")).Text("OutputString");
+            Assert.Contains("mkenv: runtime environment of " + Root, mkenv);
+            Assert.Contains(Environment.NewLine + "B=3" + Environment.NewLine, mkenv);
+            Assert.Contains(Environment.NewLine + "D=4" + Environment.NewLine, mkenv);
         }
 
         [Fact]

@@ -21,7 +21,6 @@ namespace CATWSViewBase.Tests
         public CoreTests()
         {
             CatToolServices.Instance.CurrentWorkspacePath = Root;
-            CatToolServices.Instance.afterChangeDictionary = null;
         }
 
         [Fact]
@@ -46,6 +45,19 @@ namespace CATWSViewBase.Tests
                 var cmd = (CatDosCommand)events.WaitEnd(c => c.Command == "mklnk -a");
                 Assert.Same(CatwsViewTools.Instance().GetBuildOutputPane("Mkmk"), cmd.OutputPane);
                 Assert.Contains("modules of " + fw + " linked -a", PaneText(cmd));
+                Assert.Contains("modules of " + fw + " linked -a", cmd.Summary);
+            }
+        }
+
+        [Fact]
+        public void EditIdCardShowsMkiceInTheMkmkPane()
+        {
+            MakeFramework("Fw");
+            using (var events = new Events())
+            {
+                MkmkEngine.EditXmlId("Fw");
+                var cmd = (CatDosCommand)events.WaitEnd(c => c.Command == "mkice -F Fw");
+                Assert.Contains("identity card " + Path.Combine(Root, "Fw", "IdentityCard", "IdentityCard.xml"), PaneText(cmd));
             }
         }
 
@@ -115,13 +127,16 @@ namespace CATWSViewBase.Tests
         [Fact]
         public void CommandCancelledBeforeItsTurnIsNotRun()
         {
-            var cancelled = new CatDosCommand("Test", "echo cancelled", "Cancelled") { CanBeKilled = true };
+            var running = new CatDosCommand("Test", "sleep 1", "Running");
+            var cancelled = new CatDosCommand("Test", "echo cancelled", "Cancelled");
             var next = new CatDosCommand("Test", "echo next", "Next");
             using (var events = new Events())
             {
+                foreach (var cmd in new[] { running, cancelled, next }) CatToolServices.Instance.AddInQueueDosCmd(cmd);
+                // the task list offers Cancel to a queued command and does this
+                Assert.True(cancelled.CanBeKilled);
                 CatToolServices.Instance.CancelList.Add(cancelled.UUId);
-                CatToolServices.Instance.AddInQueueDosCmd(cancelled);
-                CatToolServices.Instance.AddInQueueDosCmd(next);
+                IDEEventManager.Instance().SendEvent(new IDEEventArgs(cancelled, cmdStatus.cmdCancelled, stepStatus.stepCanceled, ""));
                 events.WaitEnd(c => c == next);
 
                 Assert.Equal(new[] { cmdStatus.cmdQueued, cmdStatus.cmdCancelled },
@@ -147,8 +162,11 @@ namespace CATWSViewBase.Tests
                 services.ExecuteDosCommand(echo);
                 Assert.Equal("V5R21", echo.Trace.ToString().Trim());
 
+                services.TckProfile("V5R22");
+                Assert.Equal("V5R22", services.GetEnvValue("TCK_ID"));
+
                 services.TckProfile("");
-                Assert.Equal("V5R21", services.GetEnvValue("TCK_ID"));
+                Assert.Equal("V5R22", services.GetEnvValue("TCK_ID"));
             }
             finally
             {
@@ -166,14 +184,17 @@ namespace CATWSViewBase.Tests
             CatToolServices.ParseCompilLine(@"LINK : fatal error LNK1104: cannot open file 'B.lib'", ref errors, cmd);
             CatToolServices.ParseCompilLine(@"A.obj(7) : fatal error LNK1136: invalid or corrupt file", ref errors, cmd);
             CatToolServices.ParseCompilLine("Compiling A.cpp (Fw/Mod.m)", ref errors, cmd);
+            CatToolServices.ParseCompilLine(@"C:\Program Files (x86)\Windows Kits\10\Include\um\winnt.h(123) : warning C4005: 'X': macro redefinition", ref errors, cmd);
 
             Assert.Equal(2, errors);
             var tasks = StandIn.Of(cmd.OutputPane).Calls.Where(c => c.Key == "OutputTaskItemString").Select(c => c.Value).ToList();
-            Assert.Equal(3, tasks.Count);
+            Assert.Equal(4, tasks.Count);
             Assert.Equal(new object[] { vsTaskPriority.vsTaskPriorityHigh, @"C:\ws\Fw\Mod.m\src\A.cpp", 12, "error C2065: 'x' : undeclared identifier" },
                 new[] { tasks[0][1], tasks[0][4], tasks[0][5], tasks[0][6] });
             Assert.Equal(vsTaskPriority.vsTaskPriorityLow, tasks[1][1]);
             Assert.Equal(new object[] { vsTaskPriority.vsTaskPriorityHigh, "A.obj", 7 }, new[] { tasks[2][1], tasks[2][4], tasks[2][5] });
+            Assert.Equal(new object[] { @"C:\Program Files (x86)\Windows Kits\10\Include\um\winnt.h", 123, "warning C4005: 'X': macro redefinition" },
+                new[] { tasks[3][4], tasks[3][5], tasks[3][6] });
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -5,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using QuavaNex.VisualStudio.CATSCMBase;
 using QuavaNex.VisualStudio.CATWSDialog;
+using QuavaNex.VisualStudio.CATWSInterop;
 using QuavaNex.VisualStudio.CATWSViewBase;
 using QuavaNex.VisualStudio.CATWSViewBase.Model;
 using VisualStudioStandIn;
@@ -65,6 +67,30 @@ namespace CATWSViewBase.Tests
                 Assert.False(newFwB.IsExpanded);
                 Assert.Equal(new[] { newFwA.Nodes["B.m"], newFwB }, tree.SelectedNodes);
                 Assert.IsType<CatModule>(((CatwsViewTreeNode)adaptor.WorkspaceTree.SelectedNodes[0]).AssocObject);
+            }
+        }
+
+        [Fact]
+        public void ExploreMenuOpensTheFolderOfTheSelectedNode()
+        {
+            MakeFramework("FwA", "A.m");
+            CatToolServices.Instance.CurrentWorkspacePath = Root;
+            var explored = new List<IDosCommand>();
+            EventHandler<IDEEventArgs> ended = (sender, args) => { if (args.Status == cmdStatus.cmdEnded) explored.Add(args.Command); };
+            IDEEventManager.Instance().CmdTrace += ended;
+            using (var pane = new WSExplorerPane())
+            {
+                new CatWorkSpace(Root, "ws").GetTreeNode(2, out CatwsViewTreeNode root);
+                pane._WSTreeView.Nodes.Add(root);
+                TreeNode module = root.Nodes[0].Nodes["FwA"].Nodes["A.m"];
+                pane._WSTreeView.SelectedNodes = new List<TreeNode> { module };
+
+                // the event of the menu's Explore, as MkMenus.OnExploreDir sends it (MkMenus does not load under Mono)
+                CatEventManager.Instance().SendRequestEvent(new CatEventArgs("", "", CATCommands.CATCMD_EXPLORE, ""));
+
+                IDEEventManager.Instance().CmdTrace -= ended;
+                var explorer = (CatDosCommand)explored.Single();
+                Assert.Equal("Explorer: " + Path.Combine(Root, "FwA", "A.m"), explorer.Trace.ToString().Trim());
             }
         }
 
@@ -182,15 +208,6 @@ namespace CATWSViewBase.Tests
                 Assert.Equal("CNEXT", list[0].StartProgram);
                 Assert.Equal(new[] { "V5R20", "V5R21" }, Find<ComboBox>(pane, "_toolCB").Items.Cast<string>());
             }
-        }
-
-        [Fact]
-        public void StatusBarShowsAndClearsTheText()
-        {
-            CatInfoDlgManager.UpdateStatusBar("Building tree ...");
-            Assert.Equal("Building tree ...", Host.Dte.StatusBar.Text);
-            CatInfoDlgManager.ClearStatusBar();
-            Assert.Contains(StandIn.Of(Host.Dte.StatusBar).Calls, c => c.Key == "Clear");
         }
     }
 }

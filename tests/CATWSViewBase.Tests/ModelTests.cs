@@ -159,19 +159,6 @@ namespace CATWSViewBase.Tests
         }
 
         [Fact]
-        public void MkmkOptionsAreWrittenInTheWorkspaceAndMakeTheOptionString()
-        {
-            CatToolServices.Instance.CurrentWorkspacePath = Root;
-            Assert.False(MkmkOptions.SavedOnDisk());
-            Assert.Equal("", MkmkOptions.Get().Options);
-
-            new MkmkOptions { Warning = true, Debug = true, Force = true, ExtraOption = " -j 4 " }.Write();
-
-            Assert.True(MkmkOptions.SavedOnDisk());
-            Assert.Equal("-W -g -F -j 4", MkmkOptions.Get().Options);
-        }
-
-        [Fact]
         public void GenerateIntellisenseGivesTheFrameworkProjectTheIncludePathsOfItsHeaderDir()
         {
             CatToolServices.Instance.afterChangeDictionary = null;

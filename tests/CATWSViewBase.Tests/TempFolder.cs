@@ -19,6 +19,7 @@ namespace CATWSViewBase.Tests
             // CatwsViewTools keeps the provider it found when first created: it is given this test's host too
             Host = new VsHost();
             CatToolServices.Instance.ServiceProvider = Host;
+            CatToolServices.Instance.afterChangeDictionary = null;
             typeof(CatwsViewTools).GetField("_serviceProvider", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(CatwsViewTools.Instance(), Host);
         }
 
