@@ -22,7 +22,7 @@ namespace QuavaNex.VisualStudio.IDE.Package
 {
     /// <summary>
     /// The package Visual Studio loads: the workspace explorer, the component finder and the task list tool windows,
-    /// the commands View.WorkspaceExplorer3DS and View.TaskList3DS (IDEPackage.vsct) and the services of the workspace tools
+    /// the commands View.WorkspaceExplorer3DS and 3DS Task List (IDEPackage.vsct) and the services of the workspace tools
     /// </summary>
     [PackageRegistration(UseManagedResourcesOnly = true, AllowsBackgroundLoading = true)]
     [ProvideMenuResource("Menus.ctmenu", 1)]
@@ -47,7 +47,7 @@ namespace QuavaNex.VisualStudio.IDE.Package
         public const int WorkspaceExplorer3DSId = 0x0100;
 
         /// <summary>
-        /// View.TaskList3DS (cmdidTaskList3DS of IDEPackage.vsct)
+        /// 3DS Task List (cmdidTaskList3DS of IDEPackage.vsct)
         /// </summary>
         public const int TaskList3DSId = 0x0101;
 
@@ -79,7 +79,7 @@ namespace QuavaNex.VisualStudio.IDE.Package
         }
 
         /// <summary>
-        /// View.WorkspaceExplorer3DS, View.TaskList3DS: shows the tool window, creating it the first time
+        /// View.WorkspaceExplorer3DS, 3DS Task List: shows the tool window, creating it the first time
         /// </summary>
         private void ShowToolWindow(Type toolWindow)
         {
