@@ -277,6 +277,58 @@ namespace CATWSViewBase.Tests
         }
 
         [Fact]
+        public void ProviderDialogClosesWithOKOnlyOnceTheProviderFinished()
+        {
+            using (var form = new ProviderForm(new List<CATWSViewToolBarAdaptor> { new CATWSViewToolBarAdaptor() }) { FinishCode = -1 })
+            {
+                var shown = WhenShown<ProviderForm>(dlg =>
+                {
+                    PressOK(dlg);
+                    Assert.Equal(DialogResult.None, dlg.DialogResult);
+                    dlg.FinishCode = 0;
+                    PressOK(dlg);
+                });
+                Assert.Equal(DialogResult.OK, form.ShowDialog());
+                Check(shown);
+                Assert.Equal(Root, form.WsName);
+            }
+
+            // no adaptor provides the open dialog: OK does nothing, Cancel closes it
+            using (var form = new CatOpenForm(new List<CATWSViewToolBarAdaptor> { new CATWSViewToolBarAdaptor() }, ""))
+            {
+                var shown = WhenShown<CatOpenForm>(dlg =>
+                {
+                    PressOK(dlg);
+                    ((Button)dlg.CancelButton).PerformClick();
+                });
+                Assert.Equal(DialogResult.Cancel, form.ShowDialog());
+                Check(shown);
+            }
+        }
+
+        /// <summary>
+        /// The dialog over providers whose finish step gives FinishCode (a provider interface names WPF types,
+        /// which Mono does not load)
+        /// </summary>
+        private sealed class ProviderForm : CatProviderForm
+        {
+            public int FinishCode;
+
+            public ProviderForm(List<CATWSViewToolBarAdaptor> adaptors) : base(adaptors, "", "Open") { }
+
+            protected override string ProviderName(CATWSViewToolBarAdaptor bar) { return "Test"; }
+            protected override Control ActivatePage(CATWSViewToolBarAdaptor bar, string wsName) { return new Panel(); }
+            protected override bool Validation(CATWSViewToolBarAdaptor bar) { return true; }
+            protected override int Cancel(CATWSViewToolBarAdaptor bar) { return 0; }
+
+            protected override int Finish(CATWSViewToolBarAdaptor bar, ref string wsName)
+            {
+                wsName = CatToolServices.Instance.CurrentWorkspacePath;
+                return FinishCode;
+            }
+        }
+
+        [Fact]
         public void ServersAreReadFromTheListFile()
         {
             string file = Write("servers.xml",

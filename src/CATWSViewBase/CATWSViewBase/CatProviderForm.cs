@@ -70,6 +70,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         private void OK_Click(object sender, EventArgs e)
         {
             int index = _provCB.SelectedIndex;
+            if (index < 0)
+                return;
             CATWSViewToolBarAdaptor bar = _providerList[index];
             if (!Validation(bar))
                 return;
@@ -80,7 +82,12 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             if (_wsName == null)
                 _wsName = "";
 
-            Finish(bar, ref _wsName);
+            if (Finish(bar, ref _wsName) != 0)
+            {
+                OKBtn.Enabled = true;
+                CancelBtn.Enabled = true;
+                return;
+            }
 
             for (int i = 0; i < _providerList.Count; i++)
             {
