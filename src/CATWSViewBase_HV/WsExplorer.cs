@@ -536,6 +536,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
         /// </summary>
         public class OdtItemItemCommand : BaseCommand, ICommand
         {
+            private static FileSystemWatcher _resultWatcher;
+
             public void Execute(object parameter)
             {
                 IAnalyticsService analytics = Microsoft.VisualStudio.Shell.Package.GetGlobalService(typeof(IAnalyticsService)) as IAnalyticsService;
@@ -659,10 +661,13 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                 if (File.Exists(resultFile))
                     File.Delete(resultFile);
 
+                if (_resultWatcher != null)
+                    _resultWatcher.Dispose();
                 FileSystemWatcher watcher = new FileSystemWatcher(folder, "*.html");
                 watcher.NotifyFilter = NotifyFilters.FileName;
                 watcher.Created += fsw_Created;
                 watcher.EnableRaisingEvents = true;
+                _resultWatcher = watcher;
             }
 
             private void fsw_Created(object sender, FileSystemEventArgs e)

@@ -36,6 +36,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.TaskView
         protected override void Menu_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
             var mi = e.Source as MenuItem;
+            if (mi == null) return;
 
             string label = mi.Name;
 

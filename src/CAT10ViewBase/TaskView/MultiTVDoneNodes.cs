@@ -32,7 +32,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.TaskView
             switch (args.Status)
             {
                 case cmdStatus.cmdCancelled:
-                    DoneList.Insert(0, new QueuedCommand{dosCommand = args.Command, status = args.Status});
+                    Application.Current.Dispatcher.Invoke(() => DoneList.Insert(0, new QueuedCommand{dosCommand = args.Command, status = args.Status}));
                     break;
 
                 case cmdStatus.cmdEnded:
@@ -63,6 +63,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.TaskView
         protected override void Menu_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
             var mi = e.Source as MenuItem;
+            if (mi == null) return;
 
             string label = mi.Name;
 

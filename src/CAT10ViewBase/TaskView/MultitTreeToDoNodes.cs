@@ -39,7 +39,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.TaskView
                     {
                         break;
                     }
-                    var curCmd = ToDoList.First(qcmd => qcmd.dosCommand.UUId == args.Command.UUId);
+                    var curCmd = ToDoList.FirstOrDefault(qcmd => qcmd.dosCommand.UUId == args.Command.UUId);
                     if (curCmd != null)
                     {
                         curCmd.status = args.Status;
@@ -59,7 +59,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.TaskView
                     {
                         break;
                     }
-                    curCmd = ToDoList.First(qcmd => qcmd.dosCommand.UUId == args.Command.UUId);
+                    curCmd = ToDoList.FirstOrDefault(qcmd => qcmd.dosCommand.UUId == args.Command.UUId);
                     if (curCmd != null)
                     {
                         ToDoList.Remove(curCmd);

@@ -133,7 +133,10 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         try
         {
           if (dialog.ShowDialog() == DialogResult.OK)
+          {
             workspaceName = dialog.WsName;
+            e = 0;
+          }
 
           dialog.Visible = false;
         }

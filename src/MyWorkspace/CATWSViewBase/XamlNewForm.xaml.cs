@@ -23,7 +23,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         public XamlNewForm(List<CATWSViewToolBarAdaptor> listbar, string workspaceName = "")
         {
             InitializeComponent();
-            _providerList = listbar;
+            _providerList = listbar.FindAll(bar => bar is INewWorkspace);
             foreach (CATWSViewToolBarAdaptor bar in listbar)
             {
                 INewWorkspace bar1 = bar as INewWorkspace;

@@ -24,7 +24,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         public XamlOpenForm(List<CATWSViewToolBarAdaptor> listbar, string workspaceName)
         {
             InitializeComponent();
-            _providerList = listbar;
+            _providerList = listbar.FindAll(bar => bar is IOpenWorkspace);
             foreach (CATWSViewToolBarAdaptor bar in listbar)
             {
                 IOpenWorkspace bar1 = bar as IOpenWorkspace;

@@ -15,7 +15,7 @@ using EnvDTE;
 
 namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
 {
-    public class WsExploreElement
+    public class WsExploreElement : INotifyPropertyChanged
     {
         #region Auromatic Notification
         // Manages the notification of property changed
@@ -133,6 +133,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
              if(value != isSelected)
              { 
                isSelected = value; 
+               OnPropertyChanged("IsSelected");
              }
             }
        }

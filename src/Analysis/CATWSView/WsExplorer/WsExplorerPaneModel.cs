@@ -37,6 +37,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
             set
             {  root = value;  
                SetRootElement();
+               if (PropertyChanged != null) PropertyChanged(this, new PropertyChangedEventArgs("Root"));
             }
         }
         

@@ -59,7 +59,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
            
             foreach (var ad in adaptors)
             {
-                if (_EngineTSCBx.Items.Contains(ad)) return;
+                if (_EngineTSCBx.Items.Contains(ad)) continue;
                 ad.Initialize(_WSTreeView);
                 _EngineTSCBx.Items.Add(ad);
             }
@@ -126,6 +126,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                 process.StartInfo.Arguments += string.Format(" && Title Build_{0}", EscapeCmdText(txt));
             }    
             process.Start();
+            process.Dispose();
             Cursor.Current = Cursors.Default;
         }
 
@@ -199,6 +200,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                 process.StartInfo.Arguments = string.Format(" /k ");
             process.StartInfo.UseShellExecute = false;
             process.Start();
+            process.Dispose();
             Cursor.Current = Cursors.Default;
         }
         #endregion
@@ -276,6 +278,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             }
 
             Cursor.Current = Cursors.Default;
+            base.OnLoad(e);
         }
 
         /// <summary>

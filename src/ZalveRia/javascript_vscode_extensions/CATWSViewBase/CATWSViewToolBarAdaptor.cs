@@ -265,14 +265,16 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
 					//Restore the extend state.
 					_workspaceTree.RestoreExtendState(extendState);
-
-					_workspaceTree.EndUpdate();
 				}
 			}
 			catch (Exception ex)
 			{
 
 				CatLogManager.SendMail(ex);
+			}
+			finally
+			{
+				_workspaceTree.EndUpdate();
 			}
 
 			Cursor.Current = Cursors.Default;
@@ -382,10 +384,11 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
 					foreach (TreeNode node in selectedNodes)
 					{
-						var curNode = (CatwsViewTreeNode)node;
+						var curNode = node as CatwsViewTreeNode;
+						if (curNode == null) continue;
 						var pCur = curNode.AssocObject;
 
-						if (pCur == null) return;
+						if (pCur == null) continue;
 
 						var pathDur = pCur.FullPath;
 						// remove 'fw id' at the and of url ;

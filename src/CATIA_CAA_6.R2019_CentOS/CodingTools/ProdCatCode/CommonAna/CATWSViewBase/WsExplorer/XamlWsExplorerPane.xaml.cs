@@ -73,7 +73,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
       _EngineTSCBx.IsEnabled = true;
       foreach (CATWSViewToolBarAdaptor adaptor in adaptors)
       {
-        if (_EngineTSCBx.Items.Contains(adaptor)) return;
+        if (_EngineTSCBx.Items.Contains(adaptor)) continue;
 
         adaptor.Initialize();
         _EngineTSCBx.Items.Add(adaptor);
