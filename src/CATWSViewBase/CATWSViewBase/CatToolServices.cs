@@ -347,7 +347,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
             var watch = Stopwatch.StartNew();
             bool killed = false;
-            using (var outputsEnded = new CountdownEvent(2))
+            // not disposed: a process the command left running may still end the outputs after the command
+            var outputsEnded = new CountdownEvent(2);
             using (var process = new System.Diagnostics.Process { StartInfo = psi })
             {
                 process.OutputDataReceived += (sender, e) => Received(cmd, e.Data, false, outputsEnded);
