@@ -66,6 +66,10 @@ namespace CATWSViewBase.Tests
             Assert.False(model.Dependencies[1].IsFound);
             Assert.False(model.Dependencies[2].IsFound);
             Assert.True(model.Dependencies[3].IsFound);
+
+            // the name is given to where as one argument
+            File.WriteAllText(Path.Combine(bin, "JS0GROUP old.dll"), "");
+            Assert.Equal(Path.Combine(bin, "JS0GROUP old.dll"), Factory(bin).Create().Where("JS0GROUP old.dll"));
         }
 
         [Fact]

@@ -33,7 +33,8 @@ namespace QuavaNex.VisualStudio.Common.Infrastructure.CommandLine
         public string Where(string fileName)
         {
             string output;
-            if (Execute("where " + fileName, out output) != 0)
+            // the name is one argument, quoted for the command prompt (a quote in it doubled)
+            if (Execute("where \"" + fileName.Replace("\"", "\"\"") + "\"", out output) != 0)
                 return null;
             using (var reader = new StringReader(output))
             {
