@@ -559,7 +559,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             if (Directory.Exists(fwPath))
             {
               string[] proj = Directory.GetFiles(fwPath, "*" + CatwsViewTools.ProjectExtension);
-              projList.AddRange(proj.Select(s => Path.GetFileName(s)));
+              projList.AddRange(proj.Select(s => Path.GetFileNameWithoutExtension(s)));
             }
 
             Solution sol = DteIde.Solution;
