@@ -172,10 +172,13 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             _tokenSource.Cancel();
         }
 
-        _tokenSource = new CancellationTokenSource();
+        var tokenSource = new CancellationTokenSource();
+        _tokenSource = tokenSource;
 
-        await _dependencyToolWindow.DependencyTool.ReadDependenciesAsync(module, arch, _tokenSource);
-        _tokenSource = null;
+        await _dependencyToolWindow.DependencyTool.ReadDependenciesAsync(module, arch, tokenSource);
+        if (_tokenSource == tokenSource)
+            _tokenSource = null;
+        tokenSource.Dispose();
     }
     #endregion
 
@@ -1564,7 +1567,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
       }     
     }
 
-    private void OnShowDependencies(object sender, EventArgs e)
+    private async void OnShowDependencies(object sender, EventArgs e)
     {
         List<TreeNode> nodeList = _mkEngineUI.WorkspaceTree.SelectedNodes;
 
@@ -1587,7 +1590,14 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             return;
         }
 
-        ShowDependencies(moduleViewObj);
+        try
+        {
+            await ShowDependencies(moduleViewObj);
+        }
+        catch (Exception ex)
+        {
+            _messageService.ShowError(ex.Message);
+        }
     }
     #endregion Handlers
 
