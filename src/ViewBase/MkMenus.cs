@@ -961,7 +961,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         odtoptions.ReadOptions();
         wf.AddTab(odtoptions);
         wf.StartDialog();
-        if (wf.ShowDialog() != DialogResult.OK) return;
+        if (wf.ShowDialog() != DialogResult.OK) { wf.Dispose(); return; }
         CatInfoDlgManager.UpdateStatusBar(CATWSViewBase_nls.ReplayingUnitTests);
         cmdmk = " mkodt " + @" -d """ + CatToolServices.Instance.CurrentWorkspacePath + @""" -L """ +
                 odtselect.GetOdtListFile() + @"""";
@@ -995,7 +995,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         odtoptions.ReadOptions();
         wf.AddTab(odtoptions);
         wf.StartDialog();
-        if (wf.ShowDialog() != DialogResult.OK) return;
+        if (wf.ShowDialog() != DialogResult.OK) { wf.Dispose(); return; }
         CatInfoDlgManager.UpdateStatusBar(CATWSViewBase_nls.ReplayingUnitTests);
         cmdmk = "";
 
@@ -1145,7 +1145,9 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
       wf.AddTab(pane);
       wf.Text = pane.TitleName;
       wf.StartDialog();
-      if (wf.ShowDialog() != DialogResult.OK) return;
+      DialogResult answer = wf.ShowDialog();
+      wf.Dispose();
+      if (answer != DialogResult.OK) return;
       CatInfoDlgManager.UpdateStatusBar(CATWSViewBase_nls.CopyFramework);
       CatwsViewTools.CurActionDlg.MacroAction = CATWSViewBase_nls.CopyFramework;
       CatwsViewTools.CurActionDlg.Show();
