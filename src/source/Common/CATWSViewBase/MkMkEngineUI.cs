@@ -306,15 +306,6 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                 CatToolServices.Instance.CustomSolution = _newPane._TESolution.Text;
                 CatToolServices.Instance.DisableRuntime = _newPane._CBDisableRT.Checked;
                 workspaceName = _newPane.CurrentWorkspace;
-                string wsPath = CatToolServices.Instance.CurrentWorkspacePath;
-                var workspaceUIService =
-                    (IWorkspaceUIService)Package.GetGlobalService(typeof(IWorkspaceUIService));
-                var ws = new Workspace(wsPath) {IsInternal = CatLicenseManager.IsInternal()};
-                workspaceUIService.SetWorkspace(ws);
-                string buildtime = CatToolServices.Instance.GetEnvValue("MkmkOS_Buildtime");
-                workspaceUIService.SetBuildTime(buildtime);
-                string runTime = CatToolServices.Instance.GetEnvValue("MkmkOS_Runtime");
-                workspaceUIService.SetRunTime(runTime);
                 WorkspaceShell.CurrentServiceProvider =
                     WorkspaceShell.GetServiceProvider(typeof(IDEPackage).GUID.ToString());
                 CatwsViewTreeNode obj = null;
@@ -341,6 +332,15 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
                     }
                 }
+                string wsPath = CatToolServices.Instance.CurrentWorkspacePath;
+                var workspaceUIService =
+                    (IWorkspaceUIService)Package.GetGlobalService(typeof(IWorkspaceUIService));
+                var ws = new Workspace(wsPath) {IsInternal = CatLicenseManager.IsInternal()};
+                workspaceUIService.SetWorkspace(ws);
+                string buildtime = CatToolServices.Instance.GetEnvValue("MkmkOS_Buildtime");
+                workspaceUIService.SetBuildTime(buildtime);
+                string runTime = CatToolServices.Instance.GetEnvValue("MkmkOS_Runtime");
+                workspaceUIService.SetRunTime(runTime);
                 if (obj != null)
                 {
                     FillComponentView(obj);
