@@ -136,6 +136,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
             if (disposing)
             {
+                CatEventManager.Instance().CmdRequested -= OnCatEventRequest;
                 if (_myOpenPane != null)
                 {
                     _myOpenPane.Dispose();
