@@ -281,6 +281,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                 _line = _line.Substring(iocum + 1);
 
                 iocum = _line.IndexOf(")", StringComparison.OrdinalIgnoreCase);
+                if (iocum < 0) return;
                 int line = 1;
                 Int32.TryParse(_line.Substring(0, iocum), out line);
 
@@ -297,7 +298,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
                 OutputPane.OutputTaskItemString(outline.Data, severity, "BuildCompile",
                                                 vsTaskIcon.vsTaskIconSquiggle, path, line,
-                                                "[MkCheck] " + _line.Substring(iocum), true);
+                                                "[MkCheck] " + _line.Substring(Math.Min(iocum, _line.Length)), true);
 
                 if (_nberrors <= 100) return;
 
@@ -310,8 +311,9 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                     {
                         proc.OutputDataReceived -= Process_OutputDataReceived;
                         proc.ErrorDataReceived -= Process_ErrorDataReceived;
-                        proc.Close();
+                        proc.Kill();
                         proc.WaitForExit(1000);
+                        proc.Close();
                     }
                 }
                 catch (Exception e)
