@@ -449,43 +449,46 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         public static void ImportSettings()
         {
             // called from GUI
-            ImportSettingsDlg dlg = new ImportSettingsDlg();
-            if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            using (ImportSettingsDlg dlg = new ImportSettingsDlg())
             {
-                try
+                if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    var cwd = Path.Combine(CatToolServices.Instance.CurrentWorkspacePath, "ToolsData");
-                    var fwd = Path.Combine(dlg.workspaceOrigin, "ToolsData");
-                    if (!Directory.Exists(fwd))
+                    try
                     {
-                        System.Windows.Forms.MessageBox.Show("Sorry, but this is not a workspace path :\n" + dlg.workspaceOrigin);
-                        return;
-                    }
-                    string src;
-                    if ((dlg.Options & 1) > 0)
-                    {
-                        src = Path.Combine(fwd, "env.dat");
-                        if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "env.dat"), true);
-                        src = Path.Combine(fwd, "VisualStudio", "env.dat");
-                        if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "VisualStudio", "env.dat"), true);
-                    }
+                        var cwd = Path.Combine(CatToolServices.Instance.CurrentWorkspacePath, "ToolsData");
+                        var fwd = Path.Combine(dlg.workspaceOrigin, "ToolsData");
+                        if (!Directory.Exists(fwd))
+                        {
+                            System.Windows.Forms.MessageBox.Show("Sorry, but this is not a workspace path :\n" + dlg.workspaceOrigin);
+                            return;
+                        }
+                        string src;
+                        if ((dlg.Options & 1) > 0)
+                        {
+                            src = Path.Combine(fwd, "env.dat");
+                            if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "env.dat"), true);
+                            src = Path.Combine(fwd, "VisualStudio", "env.dat");
+                            if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "VisualStudio", "env.dat"), true);
+                        }
 
-                    fwd = Path.Combine(fwd, "VisualStudio");
-                    cwd = Path.Combine(cwd, "VisualStudio");
+                        fwd = Path.Combine(fwd, "VisualStudio");
+                        cwd = Path.Combine(cwd, "VisualStudio");
 
-                    if ((dlg.Options & 2) > 0)
-                    {
-                        src = Path.Combine(fwd, "mkmkOptions.xml");
-                        if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "mkmkOptions.xml"), true);
+                        if ((dlg.Options & 2) > 0)
+                        {
+                            src = Path.Combine(fwd, "mkmkOptions.xml");
+                            if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "mkmkOptions.xml"), true);
+                        }
+                        if ((dlg.Options & 4) > 0)
+                        {
+                            src = Path.Combine(fwd, "ODTOptions.xml");
+                            if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "ODTOptions.xml"), true);
+                        }
                     }
-                    if ((dlg.Options & 4) > 0)
+                    catch (Exception ex)
                     {
-                        src = Path.Combine(fwd, "ODTOptions.xml");
-                        if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "ODTOptions.xml"), true);
+                        System.Windows.Forms.MessageBox.Show("Sorry, but the settings were not all imported :\n" + ex.Message);
                     }
-                }
-                catch (Exception)
-                {
                 }
             }
         }
