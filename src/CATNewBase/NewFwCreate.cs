@@ -30,7 +30,7 @@ namespace QuavaNex.VisualStudio.CATNewBase
             File.WriteAllText(Path.Combine(idCardDir, "IdentityCard.xml"),
                 "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\r\n" +
                 "<!DOCTYPE Framework SYSTEM \"Framework.dtd\">\r\n" +
-                "<Framework Name=\"" + name + "\">\r\n" +
+                "<Framework Name=\"" + System.Security.SecurityElement.Escape(name) + "\">\r\n" +
                 "</Framework>\r\n");
         }
     }
