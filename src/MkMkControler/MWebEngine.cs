@@ -178,7 +178,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         }
         catch (Exception ex)
         {
-          Console.WriteLine(ex.Message);
+          MessageBox.Show(ex.Message);
         }
       }
       else MessageBox.Show("Sorry but 3D Dasshboard is not defined on server " + experience.Server);
@@ -216,13 +216,18 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
       // Check for the preview server
       string sQuery = string.Format("select CommandLine from Win32_Process where Name='{0}'",
                                    "java.exe");
-      ManagementObjectSearcher objSrch =
-        new ManagementObjectSearcher(sQuery);
-      ManagementObjectCollection objColl = objSrch.Get();
-      foreach (var queryObj in objColl)
+      using (ManagementObjectSearcher objSrch =
+        new ManagementObjectSearcher(sQuery))
+      using (ManagementObjectCollection objColl = objSrch.Get())
       {
-        var commandLine = queryObj["CommandLine"];
-        if (commandLine != null && commandLine.ToString().Contains("quavanex.mkwebappserver")) return true;
+        foreach (var queryObj in objColl)
+        {
+          using (queryObj)
+          {
+            var commandLine = queryObj["CommandLine"];
+            if (commandLine != null && commandLine.ToString().Contains("quavanex.mkwebappserver")) return true;
+          }
+        }
       }
       return false;
     }
