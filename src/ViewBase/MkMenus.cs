@@ -172,10 +172,13 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             _tokenSource.Cancel();
         }
 
-        _tokenSource = new CancellationTokenSource();
+        var tokenSource = new CancellationTokenSource();
+        _tokenSource = tokenSource;
 
-        await _dependencyToolWindow.DependencyTool.ReadDependenciesAsync(module, arch, _tokenSource);
-        _tokenSource = null;
+        await _dependencyToolWindow.DependencyTool.ReadDependenciesAsync(module, arch, tokenSource);
+        if (_tokenSource == tokenSource)
+            _tokenSource = null;
+        tokenSource.Dispose();
     }
     #endregion
 
@@ -559,7 +562,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             if (Directory.Exists(fwPath))
             {
               string[] proj = Directory.GetFiles(fwPath, "*" + CatwsViewTools.ProjectExtension);
-              projList.AddRange(proj.Select(s => Path.GetFileName(s)));
+              projList.AddRange(proj.Select(s => Path.GetFileNameWithoutExtension(s)));
             }
 
             Solution sol = DteIde.Solution;
@@ -958,7 +961,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         odtoptions.ReadOptions();
         wf.AddTab(odtoptions);
         wf.StartDialog();
-        if (wf.ShowDialog() != DialogResult.OK) return;
+        if (wf.ShowDialog() != DialogResult.OK) { wf.Dispose(); return; }
         CatInfoDlgManager.UpdateStatusBar(CATWSViewBase_nls.ReplayingUnitTests);
         cmdmk = " mkodt " + @" -d """ + CatToolServices.Instance.CurrentWorkspacePath + @""" -L """ +
                 odtselect.GetOdtListFile() + @"""";
@@ -992,7 +995,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         odtoptions.ReadOptions();
         wf.AddTab(odtoptions);
         wf.StartDialog();
-        if (wf.ShowDialog() != DialogResult.OK) return;
+        if (wf.ShowDialog() != DialogResult.OK) { wf.Dispose(); return; }
         CatInfoDlgManager.UpdateStatusBar(CATWSViewBase_nls.ReplayingUnitTests);
         cmdmk = "";
 
@@ -1142,7 +1145,9 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
       wf.AddTab(pane);
       wf.Text = pane.TitleName;
       wf.StartDialog();
-      if (wf.ShowDialog() != DialogResult.OK) return;
+      DialogResult answer = wf.ShowDialog();
+      wf.Dispose();
+      if (answer != DialogResult.OK) return;
       CatInfoDlgManager.UpdateStatusBar(CATWSViewBase_nls.CopyFramework);
       CatwsViewTools.CurActionDlg.MacroAction = CATWSViewBase_nls.CopyFramework;
       CatwsViewTools.CurActionDlg.Show();
@@ -1564,7 +1569,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
       }     
     }
 
-    private void OnShowDependencies(object sender, EventArgs e)
+    private async void OnShowDependencies(object sender, EventArgs e)
     {
         List<TreeNode> nodeList = _mkEngineUI.WorkspaceTree.SelectedNodes;
 
@@ -1587,7 +1592,14 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             return;
         }
 
-        ShowDependencies(moduleViewObj);
+        try
+        {
+            await ShowDependencies(moduleViewObj);
+        }
+        catch (Exception ex)
+        {
+            _messageService.ShowError(ex.Message);
+        }
     }
     #endregion Handlers
 

@@ -281,6 +281,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                 _line = _line.Substring(iocum + 1);
 
                 iocum = _line.IndexOf(")", StringComparison.OrdinalIgnoreCase);
+                if (iocum < 0) return;
                 int line = 1;
                 Int32.TryParse(_line.Substring(0, iocum), out line);
 
@@ -297,7 +298,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
                 OutputPane.OutputTaskItemString(outline.Data, severity, "BuildCompile",
                                                 vsTaskIcon.vsTaskIconSquiggle, path, line,
-                                                "[MkCheck] " + _line.Substring(iocum), true);
+                                                "[MkCheck] " + _line.Substring(Math.Min(iocum, _line.Length)), true);
 
                 if (_nberrors <= 100) return;
 
@@ -310,8 +311,9 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                     {
                         proc.OutputDataReceived -= Process_OutputDataReceived;
                         proc.ErrorDataReceived -= Process_ErrorDataReceived;
-                        proc.Close();
+                        proc.Kill();
                         proc.WaitForExit(1000);
+                        proc.Close();
                     }
                 }
                 catch (Exception e)
@@ -447,43 +449,46 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         public static void ImportSettings()
         {
             // called from GUI
-            ImportSettingsDlg dlg = new ImportSettingsDlg();
-            if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            using (ImportSettingsDlg dlg = new ImportSettingsDlg())
             {
-                try
+                if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    var cwd = Path.Combine(CatToolServices.Instance.CurrentWorkspacePath, "ToolsData");
-                    var fwd = Path.Combine(dlg.workspaceOrigin, "ToolsData");
-                    if (!Directory.Exists(fwd))
+                    try
                     {
-                        System.Windows.Forms.MessageBox.Show("Sorry, but this is not a workspace path :\n" + dlg.workspaceOrigin);
-                        return;
-                    }
-                    string src;
-                    if ((dlg.Options & 1) > 0)
-                    {
-                        src = Path.Combine(fwd, "env.dat");
-                        if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "env.dat"), true);
-                        src = Path.Combine(fwd, "VisualStudio", "env.dat");
-                        if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "VisualStudio", "env.dat"), true);
-                    }
+                        var cwd = Path.Combine(CatToolServices.Instance.CurrentWorkspacePath, "ToolsData");
+                        var fwd = Path.Combine(dlg.workspaceOrigin, "ToolsData");
+                        if (!Directory.Exists(fwd))
+                        {
+                            System.Windows.Forms.MessageBox.Show("Sorry, but this is not a workspace path :\n" + dlg.workspaceOrigin);
+                            return;
+                        }
+                        string src;
+                        if ((dlg.Options & 1) > 0)
+                        {
+                            src = Path.Combine(fwd, "env.dat");
+                            if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "env.dat"), true);
+                            src = Path.Combine(fwd, "VisualStudio", "env.dat");
+                            if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "VisualStudio", "env.dat"), true);
+                        }
 
-                    fwd = Path.Combine(fwd, "VisualStudio");
-                    cwd = Path.Combine(cwd, "VisualStudio");
+                        fwd = Path.Combine(fwd, "VisualStudio");
+                        cwd = Path.Combine(cwd, "VisualStudio");
 
-                    if ((dlg.Options & 2) > 0)
-                    {
-                        src = Path.Combine(fwd, "mkmkOptions.xml");
-                        if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "mkmkOptions.xml"), true);
+                        if ((dlg.Options & 2) > 0)
+                        {
+                            src = Path.Combine(fwd, "mkmkOptions.xml");
+                            if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "mkmkOptions.xml"), true);
+                        }
+                        if ((dlg.Options & 4) > 0)
+                        {
+                            src = Path.Combine(fwd, "ODTOptions.xml");
+                            if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "ODTOptions.xml"), true);
+                        }
                     }
-                    if ((dlg.Options & 4) > 0)
+                    catch (Exception ex)
                     {
-                        src = Path.Combine(fwd, "ODTOptions.xml");
-                        if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "ODTOptions.xml"), true);
+                        System.Windows.Forms.MessageBox.Show("Sorry, but the settings were not all imported :\n" + ex.Message);
                     }
-                }
-                catch (Exception)
-                {
                 }
             }
         }
