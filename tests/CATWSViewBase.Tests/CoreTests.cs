@@ -186,15 +186,17 @@ namespace CATWSViewBase.Tests
             CatToolServices.ParseCompilLine("Compiling A.cpp (Fw/Mod.m)", ref errors, cmd);
             CatToolServices.ParseCompilLine(@"C:\Program Files (x86)\Windows Kits\10\Include\um\winnt.h(123) : warning C4005: 'X': macro redefinition", ref errors, cmd);
 
-            Assert.Equal(2, errors);
+            Assert.Equal(3, errors);
             var tasks = StandIn.Of(cmd.OutputPane).Calls.Where(c => c.Key == "OutputTaskItemString").Select(c => c.Value).ToList();
-            Assert.Equal(4, tasks.Count);
+            Assert.Equal(5, tasks.Count);
             Assert.Equal(new object[] { vsTaskPriority.vsTaskPriorityHigh, @"C:\ws\Fw\Mod.m\src\A.cpp", 12, "error C2065: 'x' : undeclared identifier" },
                 new[] { tasks[0][1], tasks[0][4], tasks[0][5], tasks[0][6] });
             Assert.Equal(vsTaskPriority.vsTaskPriorityLow, tasks[1][1]);
-            Assert.Equal(new object[] { vsTaskPriority.vsTaskPriorityHigh, "A.obj", 7 }, new[] { tasks[2][1], tasks[2][4], tasks[2][5] });
+            Assert.Equal(new object[] { vsTaskPriority.vsTaskPriorityHigh, "LINK", 1, "fatal error LNK1104: cannot open file 'B.lib'" },
+                new[] { tasks[2][1], tasks[2][4], tasks[2][5], tasks[2][6] });
+            Assert.Equal(new object[] { vsTaskPriority.vsTaskPriorityHigh, "A.obj", 7 }, new[] { tasks[3][1], tasks[3][4], tasks[3][5] });
             Assert.Equal(new object[] { @"C:\Program Files (x86)\Windows Kits\10\Include\um\winnt.h", 123, "warning C4005: 'X': macro redefinition" },
-                new[] { tasks[3][4], tasks[3][5], tasks[3][6] });
+                new[] { tasks[4][4], tasks[4][5], tasks[4][6] });
         }
 
         [Fact]

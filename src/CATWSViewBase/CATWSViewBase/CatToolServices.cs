@@ -65,8 +65,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         }
 
         /// <summary>
-        /// A compiler or linker diagnostic (path(line) : error|warning|fatal error ...: text) becomes a task of the
-        /// error list, errors are counted; other lines are left alone
+        /// A compiler or linker diagnostic (path(line) : error|warning|fatal error ...: text, or tool : ... when it
+        /// names no line) becomes a task of the error list, errors are counted; other lines are left alone
         /// </summary>
         public static void ParseCompilLine(string line, ref int countErrors, CatDosCommand cmd)
         {
@@ -76,15 +76,15 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                                                                               .Where(i => i >= 0).DefaultIfEmpty(-1).Min();
             if (keyword < 0) return;
 
-            // the path may hold parentheses itself (Program Files (x86)): it ends at the (line) before the keyword
+            // the path may hold parentheses itself (Program Files (x86)): it ends at the (line) before the keyword;
+            // without (line) (LINK : fatal error ...), the path is the text before the keyword, at line 1
             int close = line.LastIndexOf(")", keyword, StringComparison.Ordinal);
-            if (close < 0) return;
-            int open = line.LastIndexOf("(", close, StringComparison.Ordinal);
-            if (open < 0) return;
+            int open = close < 0 ? -1 : line.LastIndexOf("(", close, StringComparison.Ordinal);
+            if (open < 0) close = keyword;
 
-            string path = line.Substring(0, open);
+            string path = open < 0 ? line.Substring(0, keyword).Trim() : line.Substring(0, open);
             int lineNumber;
-            if (!int.TryParse(line.Substring(open + 1, close - open - 1), out lineNumber)) lineNumber = 1;
+            if (open < 0 || !int.TryParse(line.Substring(open + 1, close - open - 1), out lineNumber)) lineNumber = 1;
 
             var severity = vsTaskPriority.vsTaskPriorityHigh;
             if (lowerline.IndexOf(": warning", StringComparison.Ordinal) > 0)
