@@ -450,45 +450,43 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
             // called from GUI
             using (ImportSettingsDlg dlg = new ImportSettingsDlg())
+            if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                try
                 {
-                    try
+                    var cwd = Path.Combine(CatToolServices.Instance.CurrentWorkspacePath, "ToolsData");
+                    var fwd = Path.Combine(dlg.workspaceOrigin, "ToolsData");
+                    if (!Directory.Exists(fwd))
                     {
-                        var cwd = Path.Combine(CatToolServices.Instance.CurrentWorkspacePath, "ToolsData");
-                        var fwd = Path.Combine(dlg.workspaceOrigin, "ToolsData");
-                        if (!Directory.Exists(fwd))
-                        {
-                            System.Windows.Forms.MessageBox.Show("Sorry, but this is not a workspace path :\n" + dlg.workspaceOrigin);
-                            return;
-                        }
-                        string src;
-                        if ((dlg.Options & 1) > 0)
-                        {
-                            src = Path.Combine(fwd, "env.dat");
-                            if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "env.dat"), true);
-                            src = Path.Combine(fwd, "VisualStudio", "env.dat");
-                            if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "VisualStudio", "env.dat"), true);
-                        }
-
-                        fwd = Path.Combine(fwd, "VisualStudio");
-                        cwd = Path.Combine(cwd, "VisualStudio");
-
-                        if ((dlg.Options & 2) > 0)
-                        {
-                            src = Path.Combine(fwd, "mkmkOptions.xml");
-                            if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "mkmkOptions.xml"), true);
-                        }
-                        if ((dlg.Options & 4) > 0)
-                        {
-                            src = Path.Combine(fwd, "ODTOptions.xml");
-                            if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "ODTOptions.xml"), true);
-                        }
+                        System.Windows.Forms.MessageBox.Show("Sorry, but this is not a workspace path :\n" + dlg.workspaceOrigin);
+                        return;
                     }
-                    catch (Exception ex)
+                    string src;
+                    if ((dlg.Options & 1) > 0)
                     {
-                        System.Windows.Forms.MessageBox.Show("Sorry, but the settings were not all imported :\n" + ex.Message);
+                        src = Path.Combine(fwd, "env.dat");
+                        if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "env.dat"), true);
+                        src = Path.Combine(fwd, "VisualStudio", "env.dat");
+                        if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "VisualStudio", "env.dat"), true);
                     }
+
+                    fwd = Path.Combine(fwd, "VisualStudio");
+                    cwd = Path.Combine(cwd, "VisualStudio");
+
+                    if ((dlg.Options & 2) > 0)
+                    {
+                        src = Path.Combine(fwd, "mkmkOptions.xml");
+                        if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "mkmkOptions.xml"), true);
+                    }
+                    if ((dlg.Options & 4) > 0)
+                    {
+                        src = Path.Combine(fwd, "ODTOptions.xml");
+                        if (File.Exists(src)) File.Copy(src, Path.Combine(cwd, "ODTOptions.xml"), true);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    System.Windows.Forms.MessageBox.Show("Sorry, but the settings were not all imported :\n" + ex.Message);
                 }
             }
         }
