@@ -46,6 +46,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
     private MkMkEngineUI _mkEngineUI;
     private DependencyToolWindow _dependencyToolWindow;
     private CancellationTokenSource _tokenSource;
+    private FileSystemWatcher _resultWatcher;
     private IMessageService _messageService;
 
     private MkMenus()
@@ -977,7 +978,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
           Directory.CreateDirectory(testresultpath);
         if (File.Exists(resfilename))
           File.Delete(resfilename);
-        var fsw = new FileSystemWatcher(testresultpath, "*.html");
+        if (_resultWatcher != null) _resultWatcher.Dispose();
+        var fsw = _resultWatcher = new FileSystemWatcher(testresultpath, "*.html");
         fsw.NotifyFilter = NotifyFilters.FileName;
         fsw.Created += new FileSystemEventHandler(fsw_Created);
         fsw.EnableRaisingEvents = true;
@@ -1044,7 +1046,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             Directory.CreateDirectory(testresultpath);
           if (File.Exists(resfilename))
             File.Delete(resfilename);
-          var fsw = new FileSystemWatcher(testresultpath, "*.html");
+          if (_resultWatcher != null) _resultWatcher.Dispose();
+          var fsw = _resultWatcher = new FileSystemWatcher(testresultpath, "*.html");
           fsw.NotifyFilter = NotifyFilters.FileName;
           fsw.Created += new FileSystemEventHandler(fsw_Created);
           fsw.EnableRaisingEvents = true;
@@ -1070,7 +1073,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             Directory.CreateDirectory(testresultpath);
           if (File.Exists(resfilename))
             File.Delete(resfilename);
-          var fsw = new FileSystemWatcher(testresultpath, "*.html");
+          if (_resultWatcher != null) _resultWatcher.Dispose();
+          var fsw = _resultWatcher = new FileSystemWatcher(testresultpath, "*.html");
           fsw.NotifyFilter = NotifyFilters.FileName;
           fsw.Created += new FileSystemEventHandler(fsw_Created);
           fsw.EnableRaisingEvents = true;
@@ -1091,7 +1095,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             Directory.CreateDirectory(testresultpath);
           if (File.Exists(resfilename))
             File.Delete(resfilename);
-          var fsw = new FileSystemWatcher(testresultpath, "*.html");
+          if (_resultWatcher != null) _resultWatcher.Dispose();
+          var fsw = _resultWatcher = new FileSystemWatcher(testresultpath, "*.html");
           fsw.NotifyFilter = NotifyFilters.FileName;
           fsw.Created += new FileSystemEventHandler(fsw_Created);
           fsw.EnableRaisingEvents = true;
