@@ -1104,7 +1104,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                                 if (Directory.Exists(fpath))
                                 {
                                     var frames = Directory.GetFiles(fpath, '*' + CatwsViewTools.ProjectExtension);
-                                    pathList.AddRange(frames.Select(s => Path.GetFileName(s)));
+                                    pathList.AddRange(frames.Select(s => Path.GetFileNameWithoutExtension(s)));
                                 }
 
                                 Solution sln = dte.Solution;
@@ -1496,7 +1496,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
         /// </summary>
         internal class DependenciesItemCommand : BaseCommand, ICommand
         {
-            public void Execute(object parameter)
+            public async void Execute(object parameter)
             {
                 IEnumerable<WsExploreElement> selection = XamlWsExplorerPane.Selection;
                 if (selection.Count() == 0)
@@ -1510,7 +1510,14 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                 if (cmod == null)
                     return;
 
-                MkMenus.Instance().ShowDependencies(cmod);
+                try
+                {
+                    await MkMenus.Instance().ShowDependencies(cmod);
+                }
+                catch (Exception ex)
+                {
+                    System.Windows.Forms.MessageBox.Show(ex.Message, CATWSViewBase_nls.ShowDependencies, MessageBoxButtons.OK);
+                }
             }
         }
         #endregion
