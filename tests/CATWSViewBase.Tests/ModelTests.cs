@@ -167,21 +167,45 @@ namespace CATWSViewBase.Tests
             Directory.CreateDirectory(headerDir);
             File.WriteAllLines(Path.Combine(headerDir, "HeaderDir.txt"), new[] { @"C:\ws\FwA\PublicInterfaces", @"C:\preq\FwB\PublicInterfaces" });
 
-            // the solution: a folder FW_FwA holding the framework project, with a Debug and a Release configuration
-            var fwProject = StandIn.Create<Project>();
-            StandIn.Of(fwProject).Handlers["get_FullName"] = a => Path.Combine(Root, "ToolsData", CatToolServices.VisualVersion, "FwA.vcxproj");
-            var item = StandIn.Create<ProjectItem>();
-            StandIn.Of(item).Handlers["get_SubProject"] = a => fwProject;
+            // the solution: a folder holding the project of FwB, not compiled yet, then the framework project of FwA,
+            // with a Debug and a Release configuration
+            MakeFramework("FwB");
+            var items = new List<ProjectItem>();
+            foreach (string fw in new[] { "FwB", "FwA" })
+            {
+                var project = StandIn.Create<Project>();
+                StandIn.Of(project).Handlers["get_FullName"] = a => Path.Combine(Root, "ToolsData", CatToolServices.VisualVersion, fw + ".vcxproj");
+                var item = StandIn.Create<ProjectItem>();
+                StandIn.Of(item).Handlers["get_SubProject"] = a => project;
+                items.Add(item);
+            }
+            Project fwProject = items[1].SubProject;
             var folder = StandIn.Create<Project>();
-            StandIn.Of(folder.ProjectItems).Handlers["GetEnumerator"] = a => new[] { item }.GetEnumerator();
+            StandIn.Of(folder.ProjectItems).Handlers["GetEnumerator"] = a => items.GetEnumerator();
             var configurations = new[] { StandIn.Create<VCConfiguration>(), StandIn.Create<VCConfiguration>() };
             StandIn.Of(((VCProject)fwProject.Object).Configurations).Handlers["GetEnumerator"] = a => configurations.GetEnumerator();
             StandIn.Of(Host.Dte.Solution.Projects).Handlers["GetEnumerator"] = a => new[] { folder }.GetEnumerator();
-            CatwsViewTools.AddIntellisense(Root, false);
+            Func<VCConfiguration, VCCLCompilerTool> compiler = c => (VCCLCompilerTool)((IVCCollection)c.Tools).Item("VCCLCompilerTool");
 
+            // asked by the user: FwB is told not compiled
+            Assert.Equal(new[] { "FwB" }, Answer("", () => CatwsViewTools.AddIntellisense(Root, false)));
             foreach (VCConfiguration configuration in configurations)
-                Assert.Equal(@"C:\ws\FwA\PublicInterfaces;C:\preq\FwB\PublicInterfaces;",
-                             ((VCCLCompilerTool)((IVCCollection)configuration.Tools).Item("VCCLCompilerTool")).AdditionalIncludeDirectories);
+                Assert.Equal(@"C:\ws\FwA\PublicInterfaces;C:\preq\FwB\PublicInterfaces;", compiler(configuration).AdditionalIncludeDirectories);
+
+            // on opening the solution: the same paths, silently
+            foreach (VCConfiguration configuration in configurations)
+                compiler(configuration).AdditionalIncludeDirectories = "";
+            string solution = Path.Combine(Root, "ws.sln");
+            File.WriteAllText(solution, "");
+            CatToolServices.Instance.CurrentWorkspacePath = Root;
+            Assert.Empty(Answer("", () => CatwsViewTools.OpenSolutionExplorer(solution)));
+            foreach (VCConfiguration configuration in configurations)
+                Assert.Equal(@"C:\ws\FwA\PublicInterfaces;C:\preq\FwB\PublicInterfaces;", compiler(configuration).AdditionalIncludeDirectories);
+
+            // the solution opened with no workspace path set: no include paths, and no exception out of the opening thread
+            CatToolServices.Instance.CurrentWorkspacePath = null;
+            CatwsViewTools.OpenSolutionExplorer(solution);
+            Assert.Equal(2, StandIn.Of(Host.Dte.Solution).Calls.Count(c => c.Key == "Open"));
         }
 
         [Fact]

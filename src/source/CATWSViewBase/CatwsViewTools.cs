@@ -212,14 +212,21 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
         public static void OpenSolutionExplorer(object solutionName)
         {
-            var dte = (DTE2)(Instance()._serviceProvider.GetService(typeof(DTE)));
-            if (dte == null || dte.Solution == null) return;
-            string soluName = solutionName as string;
-            if (!File.Exists(soluName)) return;
-            dte.Solution.Open(soluName);
-            
-            // if workspacepath was retrieved, then update Cpp included paths
-            AddIntellisense(CatToolServices.Instance.CurrentWorkspacePath,true);           
+            try
+            {
+                var dte = (DTE2)(Instance()._serviceProvider.GetService(typeof(DTE)));
+                if (dte == null || dte.Solution == null) return;
+                string soluName = solutionName as string;
+                if (!File.Exists(soluName)) return;
+                dte.Solution.Open(soluName);
+
+                // if workspacepath was retrieved, then update Cpp included paths
+                AddIntellisense(CatToolServices.Instance.CurrentWorkspacePath,true);
+            }
+            catch (Exception ex)
+            {
+                Trace.TraceError(@"OpenSolutionExplorer: " + ex.Message);
+            }
         }
 
         /// <summary>
@@ -259,11 +266,10 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                     string includePath = "";
 
                     // Index 0 of firstbackslash should not be negative else csFile is not correct
-                    if (!isSilent)
-                        if (moduleName.LastIndexOf('\\') < 0)
-                            noError = noError && BuildFwIntellisenseIncludePath(workspacePath, csFile, isSilent, out includePath);
-                        else
-                            noError = noError && BuildModIntellisenseIncludePath(workspacePath, csFile, isSilent, out includePath);
+                    if (moduleName.LastIndexOf('\\') < 0)
+                        noError = BuildFwIntellisenseIncludePath(workspacePath, csFile, !isSilent, out includePath) && noError;
+                    else
+                        noError = BuildModIntellisenseIncludePath(workspacePath, csFile, !isSilent, out includePath) && noError;
                   
                     if (!String.IsNullOrEmpty(includePath))  
                     {
