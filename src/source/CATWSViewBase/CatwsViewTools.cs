@@ -144,8 +144,6 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                     status.FreezeOutput(1);
                     status.Clear();
                 }
-
-                CurActionDlg.NoShow();
             }
             else
             {               
@@ -226,6 +224,12 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             catch (Exception ex)
             {
                 Trace.TraceError(@"OpenSolutionExplorer: " + ex.Message);
+            }
+            finally
+            {
+                // the progress window that LoadSolution showed is hidden once the solution is open
+                if (_curActionDlg != null && _curActionDlg.IsHandleCreated)
+                    _curActionDlg.BeginInvoke(new MethodInvoker(_curActionDlg.NoShow));
             }
         }
 
