@@ -474,6 +474,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         
         private void FwSearch2010(string sRootDir, List<string> project, bool remove)
         {
+            int nbProjects = project.Count;
             try
             {
 
@@ -551,7 +552,10 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             }
             catch (System.Exception ex)
             {
-                System.Console.WriteLine(ex.Message);
+                CatLogManager.SendMail(ex, sRootDir);
+                // the project file is not complete: it is not added to the solution
+                project.RemoveRange(nbProjects, project.Count - nbProjects);
+                ProjectCollection.GlobalProjectCollection.UnloadAllProjects();
             }
         }
 
@@ -653,6 +657,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
         private void MdSearch2010(string sRootDir, List<string> project, bool remove)
         {
+            int nbProjects = project.Count;
             try
             {
                 int prefixLen = sRootDir.Length + 1;
@@ -726,7 +731,10 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             }
             catch (System.Exception ex)
             {
-                System.Console.WriteLine(ex.Message);
+                CatLogManager.SendMail(ex, sRootDir);
+                // the project file is not complete: it is not added to the solution
+                project.RemoveRange(nbProjects, project.Count - nbProjects);
+                ProjectCollection.GlobalProjectCollection.UnloadAllProjects();
             }
         }
 
