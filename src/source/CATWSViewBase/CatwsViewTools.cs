@@ -607,12 +607,14 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             //copy project template file ( vcxproj )
             var dte1 = (DTE2)(_serviceProvider.GetService(typeof(DTE)));
             string visualversion = dte1.Version;
-            RegistryKey regkey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\" + visualversion);
-            if (regkey != null)
+            using (RegistryKey regkey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\" + visualversion))
             {
-                string dest = regkey.GetValue(@"InstallDir").ToString();
-                dest = dest.Replace(@"Common7\IDE\", "VC\\VCWizards\\default.vcxproj");
-                File.Copy(dest, sProjectFullName);
+                if (regkey != null)
+                {
+                    string dest = regkey.GetValue(@"InstallDir").ToString();
+                    dest = dest.Replace(@"Common7\IDE\", "VC\\VCWizards\\default.vcxproj");
+                    File.Copy(dest, sProjectFullName);
+                }
             }
 
             project.Add(sProjectFullName);
