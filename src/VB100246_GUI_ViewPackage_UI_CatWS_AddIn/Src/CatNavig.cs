@@ -699,7 +699,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             if (!File.Exists(s_h))
                 return SearchCorrespondingHeader(fwPath, module, shortFileName);
 
-            string mkreadhmapcmd = "mkreadhmap -d " + s_h;
+            string mkreadhmapcmd = "mkreadhmap -d \"" + s_h + "\"";
             CatDosCommand cmd = new CatDosCommand("Mkmk", mkreadhmapcmd, CATWSViewBase_nls.GetPrerequisitePaths);
             cmd.RegisterTrace = false;
             CatToolServices.Instance.ExecuteDosCommand(cmd);
