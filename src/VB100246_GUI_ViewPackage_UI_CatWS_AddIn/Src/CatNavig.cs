@@ -860,7 +860,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 			try
 			{
 				while (reader.Read())
-					if ("prerequisite".Equals(reader.LocalName))
+					if (reader.NodeType == XmlNodeType.Element && "prerequisite".Equals(reader.LocalName))
 						lst.Add(reader.GetAttribute("name"));
 			}
 			catch (XmlException e)
