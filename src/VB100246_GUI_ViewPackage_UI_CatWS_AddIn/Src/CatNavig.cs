@@ -153,8 +153,9 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                     return s_h;
                 }
             }
-            catch(Exception)
+            catch(Exception ex)
 			{
+				CatLogManager.SendMail(ex);
 			}
 			return "";
 		}
@@ -234,6 +235,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             string currentWord = CurrentEditorWordVar;
 			if (string.IsNullOrEmpty(currentWord))
 				currentWord = AskForCurrentWord;
+			if(string.IsNullOrEmpty(currentWord)) return;
 
 			// sinon les sous dossiers n'apparaissent pas
 			currentWord = currentWord.Replace('"', ' ');
@@ -306,7 +308,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             //Traduction en include
 			string path = Assembly.GetExecutingAssembly().Location;
 			// retour a code
-			path = path.Substring(0,path.LastIndexOf("code", StringComparison.Ordinal));
+			int icode = path.LastIndexOf("code", StringComparison.Ordinal);
+			path = icode >= 0 ? path.Substring(0,icode) : Path.GetDirectoryName(path);
 			// on a le code folder
 			Hashtable ht = new Hashtable();
 			string savepath = Path.Combine(path,"includeMapping.txt");
