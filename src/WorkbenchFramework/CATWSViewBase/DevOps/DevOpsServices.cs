@@ -53,7 +53,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             get
             {
                 if (_DevOpsdeployViewModel == null)
-                    _DevOpsdeployViewModel = new DeployDevOpsViewModel(_devOpsMngrViewModel._workspace,"");
+                    _DevOpsdeployViewModel = new DeployDevOpsViewModel(DevOpsMngrViewModel._workspace,"");
                 return _DevOpsdeployViewModel;
             }
             set { _DevOpsdeployViewModel = value; }
