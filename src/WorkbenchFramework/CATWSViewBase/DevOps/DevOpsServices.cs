@@ -69,7 +69,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
            return Task.Factory.StartNew(() =>
            {
-               string cmdLine = string.Format("mkBrdGetSlvDevEnv -W {0} -VMType VMUnix -VMName {1}", CatToolServices.Instance.CurrentWorkspacePath, QuoteArgument(UnixMachineName));
+               string cmdLine = string.Format("mkBrdGetSlvDevEnv -W {0} -VMType VMUnix -VMName {1}", QuoteArgument(CatToolServices.Instance.CurrentWorkspacePath), QuoteArgument(UnixMachineName));
                if (! String.IsNullOrEmpty(userName))   cmdLine += " -userName " + QuoteArgument(userName);
                if (!String.IsNullOrEmpty(userPass))    cmdLine += " -userPassword " + QuoteArgument(userPass);
                CatDosCommand command = new CatDosCommand("DevOps", cmdLine, "Configure environment") {  ExecEnvironment = cmdEnvironment.EXEC_USER_CONTEXT,
@@ -85,7 +85,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
             return Task.Factory.StartNew(() =>
             {
-                string cmdLine = string.Format("mkBrdSetSlvStartSession -W {0} -Wpreq {1} -Wpackaging {2} -service {3}", workspacePath, prereqPaths, packagingPath, ServiceName);
+                string cmdLine = string.Format("mkBrdSetSlvStartSession -W {0} -Wpreq {1} -Wpackaging {2} -service {3}", QuoteArgument(workspacePath), QuoteArgument(prereqPaths), QuoteArgument(packagingPath), QuoteArgument(ServiceName));
                 CatDosCommand command = new CatDosCommand("DevOps", cmdLine, "Save DevOps environment")
                                                 { ExecEnvironment   = cmdEnvironment.EXEC_USER_CONTEXT,
                                                   OutputPane        = CatwsViewTools.Instance().GetBuildOutputPane("DevOps"),
@@ -100,7 +100,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
             return Task.Factory.StartNew(() =>
             {
-                string cmdLine= string.Format("mkBrdSlvUpdateCode -W {0} -p {1}", CatToolServices.Instance.CurrentWorkspacePath, prereqPaths);
+                string cmdLine= string.Format("mkBrdSlvUpdateCode -W {0} -p {1}", QuoteArgument(CatToolServices.Instance.CurrentWorkspacePath), QuoteArgument(prereqPaths));
                 CatDosCommand command = new CatDosCommand("DevOps", cmdLine ,"UpdateCode") { ExecEnvironment = cmdEnvironment.EXEC_USER_CONTEXT,
                                                                                              OutputPane = CatwsViewTools.Instance().GetBuildOutputPane("DevOps"),
                                                                                              CanBeRestarted = false };
@@ -114,7 +114,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
             return Task.Factory.StartNew(() =>
             {
-                string cmdLine = string.Format("mkBrdSlvValidate -W {0} {1}", CatToolServices.Instance.CurrentWorkspacePath, option);
+                string cmdLine = string.Format("mkBrdSlvValidate -W {0} {1}", QuoteArgument(CatToolServices.Instance.CurrentWorkspacePath), option);
                 CatDosCommand command = new CatDosCommand("DevOps", cmdLine, "Validate") { ExecEnvironment = cmdEnvironment.EXEC_USER_CONTEXT,
                                                                                            OutputPane = CatwsViewTools.Instance().GetBuildOutputPane("DevOps"),
                                                                                            CanBeRestarted = false };
@@ -128,7 +128,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
             return Task.Factory.StartNew(() =>
             {
-                string cmdLine = string.Format("mkBrdInitUploadRtv -service {0} -OS {1} -packaging {2} -outputFileName {3}", serviceName, osName, packagingPath, tmpFile);
+                string cmdLine = string.Format("mkBrdInitUploadRtv -service {0} -OS {1} -packaging {2} -outputFileName {3}", QuoteArgument(serviceName), osName, QuoteArgument(packagingPath), QuoteArgument(tmpFile));
                 CatDosCommand command = new CatDosCommand("DevOps", cmdLine, "Init Upload") { ExecEnvironment = cmdEnvironment.EXEC_USER_CONTEXT,
                                                                                               OutputPane = CatwsViewTools.Instance().GetBuildOutputPane("DevOps"),
                                                                                               CanBeRestarted = false };
@@ -141,7 +141,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
             return Task.Factory.StartNew(() =>
             {
-                string cmdLine = string.Format("mkBrdGenUploadRtv -i {0} -W {1} -outputFileName {2}", initUploadFile,  CatToolServices.Instance.CurrentWorkspacePath, tmpFile);
+                string cmdLine = string.Format("mkBrdGenUploadRtv -i {0} -W {1} -outputFileName {2}", QuoteArgument(initUploadFile),  QuoteArgument(CatToolServices.Instance.CurrentWorkspacePath), QuoteArgument(tmpFile));
                 CatDosCommand command = new CatDosCommand("DevOps", cmdLine , "Gen Upload") { ExecEnvironment = cmdEnvironment.EXEC_USER_CONTEXT,
                                                                                               OutputPane = CatwsViewTools.Instance().GetBuildOutputPane("DevOps"),
                                                                                               CanBeRestarted = false };
@@ -155,7 +155,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
             return Task.Factory.StartNew(() =>
             {
-                string cmdLine =  string.Format("mkBrdDelSlvDevEnv -W {0}", CatToolServices.Instance.CurrentWorkspacePath);
+                string cmdLine =  string.Format("mkBrdDelSlvDevEnv -W {0}", QuoteArgument(CatToolServices.Instance.CurrentWorkspacePath));
                 CatDosCommand command = new CatDosCommand("DevOps", cmdLine , "Remove BRD") { ExecEnvironment = cmdEnvironment.EXEC_USER_CONTEXT,
                                                                                               OutputPane = CatwsViewTools.Instance().GetBuildOutputPane("DevOps"),
                                                                                               CanBeRestarted = false };
