@@ -222,57 +222,69 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
             string lastMsg ="";
             stepStatus lastStepStatus = stepStatus.STEP_DONE;
-            string[] lines = File.Exists(e.FullPath)? File.ReadAllLines(e.FullPath) : null;
-            if (lines == null) return;
-            foreach (var line in lines)
+            string[] lines = null;
+            try
             {
-                var data = line.Trim().Split('|');
-                //START|time 
-                if (data[0] == "START")
-                {
-                    currentWS.devopsCommandLog.StartDate = data[1];
-                }
-                //Step
-                else if (data[0] == "NB_STEPS")
-                {
-                    currentWS.devopsCommandLog.numberOfSteps = Convert.ToInt32(data[1]);
-                }
-                else if (data[0] == "RELEASE")
-                {
-                }
-                else if (data[0] == "STEP")
-                {
-                    //STEP|StepNumber| Step description || Error == -1 , Starting = 0, OK == 1 
-                    lastMsg = string.Format(" {0} [{1}/{2}]", data[2], Convert.ToInt32(data[1]) + 1, currentWS.devopsCommandLog.numberOfSteps);
-                    currentWS.devopsCommandLog.Steps.Add(new DevOpsStepItem { State = ValidationItemState.Done, Status = ValidationItemStatus.Success , StepName = lastMsg });
-                    lastStepStatus = stepStatus.STEP_START;
-                    DisplayInfo(currentWS.devopsCommandLog.Nls,lastMsg);
-               
-                }
-                else if (data[0] == "ERROR")
-                {
-                   //ERROR|step description
-                    lastMsg =data[1] ;
-                    currentWS.devopsCommandLog.Steps.Add(new DevOpsStepItem { State = ValidationItemState.Done, Status = ValidationItemStatus.Failure  , StepName = lastMsg});
-                    lastStepStatus=stepStatus.STEP_KO; 
-                    DisplayInfo(currentWS.devopsCommandLog.Nls,lastMsg);
-                    
-                }
-                else if (data[0] == "ENDED")
-                {
-                    //ENDED|0(Success)/1 (Error)
-                    int lastStepVal =Convert.ToInt32(data[1]) ;
-                    currentWS.devopsCommandLog.Steps.Add(new DevOpsStepItem { State = ValidationItemState.Done, Status = (lastStepVal == 0)? ValidationItemStatus.Success : ValidationItemStatus.Failure , StepName = "End." });                            
-                    currentWS.devopsCommandLog.EndDate = data[1];
-                    if(cmdWatcher != null)
-                        IDEEventManager.Instance().SendEvent(new IDEEventArgs(cmdWatcher.Command, cmdStatus.STATUS_FINISHED, stepStatus.STEP_DONE, ""));
-                    if(lastStepVal !=0)
-                        System.Windows.MessageBox.Show("Some errors were detected.", currentWS.devopsCommandLog.Id, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
-                    return;
-                }
-                else
-                    System.Diagnostics.Debug.Assert(false, "unknown parameter in devops log");
+                // the command may still be writing its log: it is read sharing it with the writer
+                using (var sr = new StreamReader(new FileStream(e.FullPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete)))
+                    lines = sr.ReadToEnd().Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
             }
+            catch (IOException) { } // read again at its next change
+            if (lines == null) return;
+            try
+            {
+                foreach (var line in lines)
+                {
+                    var data = line.Trim().Split('|');
+                    //START|time 
+                    if (data[0] == "START")
+                    {
+                        currentWS.devopsCommandLog.StartDate = data[1];
+                    }
+                    //Step
+                    else if (data[0] == "NB_STEPS")
+                    {
+                        currentWS.devopsCommandLog.numberOfSteps = Convert.ToInt32(data[1]);
+                    }
+                    else if (data[0] == "RELEASE")
+                    {
+                    }
+                    else if (data[0] == "STEP")
+                    {
+                        //STEP|StepNumber| Step description || Error == -1 , Starting = 0, OK == 1 
+                        lastMsg = string.Format(" {0} [{1}/{2}]", data[2], Convert.ToInt32(data[1]) + 1, currentWS.devopsCommandLog.numberOfSteps);
+                        currentWS.devopsCommandLog.Steps.Add(new DevOpsStepItem { State = ValidationItemState.Done, Status = ValidationItemStatus.Success , StepName = lastMsg });
+                        lastStepStatus = stepStatus.STEP_START;
+                        DisplayInfo(currentWS.devopsCommandLog.Nls,lastMsg);
+               
+                    }
+                    else if (data[0] == "ERROR")
+                    {
+                       //ERROR|step description
+                        lastMsg =data[1] ;
+                        currentWS.devopsCommandLog.Steps.Add(new DevOpsStepItem { State = ValidationItemState.Done, Status = ValidationItemStatus.Failure  , StepName = lastMsg});
+                        lastStepStatus=stepStatus.STEP_KO; 
+                        DisplayInfo(currentWS.devopsCommandLog.Nls,lastMsg);
+                    
+                    }
+                    else if (data[0] == "ENDED")
+                    {
+                        //ENDED|0(Success)/1 (Error)
+                        int lastStepVal =Convert.ToInt32(data[1]) ;
+                        currentWS.devopsCommandLog.Steps.Add(new DevOpsStepItem { State = ValidationItemState.Done, Status = (lastStepVal == 0)? ValidationItemStatus.Success : ValidationItemStatus.Failure , StepName = "End." });                            
+                        currentWS.devopsCommandLog.EndDate = data[1];
+                        if(cmdWatcher != null)
+                            IDEEventManager.Instance().SendEvent(new IDEEventArgs(cmdWatcher.Command, cmdStatus.STATUS_FINISHED, stepStatus.STEP_DONE, ""));
+                        if(lastStepVal !=0)
+                            System.Windows.MessageBox.Show("Some errors were detected.", currentWS.devopsCommandLog.Id, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                        return;
+                    }
+                    else
+                        System.Diagnostics.Debug.Assert(false, "unknown parameter in devops log");
+                }
+            }
+            catch (IndexOutOfRangeException) { return; } // a line partly written: read again at its next change
+            catch (FormatException) { return; }
             
             System.Diagnostics.Trace.WriteLine("MEssage : \t" + lastMsg);
             
