@@ -275,6 +275,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                         currentWS.devopsCommandLog.EndDate = data[1];
                         if(cmdWatcher != null)
                             IDEEventManager.Instance().SendEvent(new IDEEventArgs(cmdWatcher.Command, cmdStatus.STATUS_FINISHED, stepStatus.STEP_DONE, ""));
+                        if(cmdWatcher != null)
+                            cmdWatcher.Dispose(); // the command is over: its log is no longer watched
                         if(lastStepVal !=0)
                             System.Windows.MessageBox.Show("Some errors were detected.", currentWS.devopsCommandLog.Id, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
                         return;
