@@ -153,8 +153,9 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                     return s_h;
                 }
             }
-            catch(Exception)
+            catch(Exception ex)
 			{
+				CatLogManager.SendMail(ex);
 			}
 			return "";
 		}
@@ -234,6 +235,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             string currentWord = CurrentEditorWordVar;
 			if (string.IsNullOrEmpty(currentWord))
 				currentWord = AskForCurrentWord;
+			if(string.IsNullOrEmpty(currentWord)) return;
 
 			// sinon les sous dossiers n'apparaissent pas
 			currentWord = currentWord.Replace('"', ' ');
@@ -306,7 +308,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             //Traduction en include
 			string path = Assembly.GetExecutingAssembly().Location;
 			// retour a code
-			path = path.Substring(0,path.LastIndexOf("code", StringComparison.Ordinal));
+			int icode = path.LastIndexOf("code", StringComparison.Ordinal);
+			path = icode >= 0 ? path.Substring(0,icode) : Path.GetDirectoryName(path);
 			// on a le code folder
 			Hashtable ht = new Hashtable();
 			string savepath = Path.Combine(path,"includeMapping.txt");
@@ -699,7 +702,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             if (!File.Exists(s_h))
                 return SearchCorrespondingHeader(fwPath, module, shortFileName);
 
-            string mkreadhmapcmd = "mkreadhmap -d " + s_h;
+            string mkreadhmapcmd = "mkreadhmap -d \"" + s_h + "\"";
             CatDosCommand cmd = new CatDosCommand("Mkmk", mkreadhmapcmd, CATWSViewBase_nls.GetPrerequisitePaths);
             cmd.RegisterTrace = false;
             CatToolServices.Instance.ExecuteDosCommand(cmd);
@@ -860,7 +863,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 			try
 			{
 				while (reader.Read())
-					if ("prerequisite".Equals(reader.LocalName))
+					if (reader.NodeType == XmlNodeType.Element && "prerequisite".Equals(reader.LocalName))
 						lst.Add(reader.GetAttribute("name"));
 			}
 			catch (XmlException e)

@@ -144,8 +144,6 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                     status.FreezeOutput(1);
                     status.Clear();
                 }
-
-                CurActionDlg.NoShow();
             }
             else
             {               
@@ -212,14 +210,27 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
         public static void OpenSolutionExplorer(object solutionName)
         {
-            var dte = (DTE2)(Instance()._serviceProvider.GetService(typeof(DTE)));
-            if (dte == null || dte.Solution == null) return;
-            string soluName = solutionName as string;
-            if (!File.Exists(soluName)) return;
-            dte.Solution.Open(soluName);
-            
-            // if workspacepath was retrieved, then update Cpp included paths
-            AddIntellisense(CatToolServices.Instance.CurrentWorkspacePath,true);           
+            try
+            {
+                var dte = (DTE2)(Instance()._serviceProvider.GetService(typeof(DTE)));
+                if (dte == null || dte.Solution == null) return;
+                string soluName = solutionName as string;
+                if (!File.Exists(soluName)) return;
+                dte.Solution.Open(soluName);
+
+                // if workspacepath was retrieved, then update Cpp included paths
+                AddIntellisense(CatToolServices.Instance.CurrentWorkspacePath,true);
+            }
+            catch (Exception ex)
+            {
+                Trace.TraceError(@"OpenSolutionExplorer: " + ex.Message);
+            }
+            finally
+            {
+                // the progress window that LoadSolution showed is hidden once the solution is open
+                if (_curActionDlg != null && _curActionDlg.IsHandleCreated)
+                    _curActionDlg.BeginInvoke(new MethodInvoker(_curActionDlg.NoShow));
+            }
         }
 
         /// <summary>
@@ -259,11 +270,10 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                     string includePath = "";
 
                     // Index 0 of firstbackslash should not be negative else csFile is not correct
-                    if (!isSilent)
-                        if (moduleName.LastIndexOf('\\') < 0)
-                            noError = noError && BuildFwIntellisenseIncludePath(workspacePath, csFile, isSilent, out includePath);
-                        else
-                            noError = noError && BuildModIntellisenseIncludePath(workspacePath, csFile, isSilent, out includePath);
+                    if (moduleName.LastIndexOf('\\') < 0)
+                        noError = BuildFwIntellisenseIncludePath(workspacePath, csFile, !isSilent, out includePath) && noError;
+                    else
+                        noError = BuildModIntellisenseIncludePath(workspacePath, csFile, !isSilent, out includePath) && noError;
                   
                     if (!String.IsNullOrEmpty(includePath))  
                     {
@@ -464,6 +474,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         
         private void FwSearch2010(string sRootDir, List<string> project, bool remove)
         {
+            int nbProjects = project.Count;
             try
             {
 
@@ -541,7 +552,10 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             }
             catch (System.Exception ex)
             {
-                System.Console.WriteLine(ex.Message);
+                CatLogManager.SendMail(ex, sRootDir);
+                // the project file is not complete: it is not added to the solution
+                project.RemoveRange(nbProjects, project.Count - nbProjects);
+                ProjectCollection.GlobalProjectCollection.UnloadAllProjects();
             }
         }
 
@@ -593,12 +607,14 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             //copy project template file ( vcxproj )
             var dte1 = (DTE2)(_serviceProvider.GetService(typeof(DTE)));
             string visualversion = dte1.Version;
-            RegistryKey regkey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\" + visualversion);
-            if (regkey != null)
+            using (RegistryKey regkey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\" + visualversion))
             {
-                string dest = regkey.GetValue(@"InstallDir").ToString();
-                dest = dest.Replace(@"Common7\IDE\", "VC\\VCWizards\\default.vcxproj");
-                File.Copy(dest, sProjectFullName);
+                if (regkey != null)
+                {
+                    string dest = regkey.GetValue(@"InstallDir").ToString();
+                    dest = dest.Replace(@"Common7\IDE\", "VC\\VCWizards\\default.vcxproj");
+                    File.Copy(dest, sProjectFullName);
+                }
             }
 
             project.Add(sProjectFullName);
@@ -643,6 +659,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
         private void MdSearch2010(string sRootDir, List<string> project, bool remove)
         {
+            int nbProjects = project.Count;
             try
             {
                 int prefixLen = sRootDir.Length + 1;
@@ -716,7 +733,10 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             }
             catch (System.Exception ex)
             {
-                System.Console.WriteLine(ex.Message);
+                CatLogManager.SendMail(ex, sRootDir);
+                // the project file is not complete: it is not added to the solution
+                project.RemoveRange(nbProjects, project.Count - nbProjects);
+                ProjectCollection.GlobalProjectCollection.UnloadAllProjects();
             }
         }
 

@@ -53,7 +53,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             get
             {
                 if (_DevOpsdeployViewModel == null)
-                    _DevOpsdeployViewModel = new DeployDevOpsViewModel(_devOpsMngrViewModel._workspace,"");
+                    _DevOpsdeployViewModel = new DeployDevOpsViewModel(DevOpsMngrViewModel._workspace,"");
                 return _DevOpsdeployViewModel;
             }
             set { _DevOpsdeployViewModel = value; }
@@ -69,7 +69,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
            return Task.Factory.StartNew(() =>
            {
-               string cmdLine = string.Format("mkBrdGetSlvDevEnv -W {0} -VMType VMUnix -VMName {1}", CatToolServices.Instance.CurrentWorkspacePath, QuoteArgument(UnixMachineName));
+               string cmdLine = string.Format("mkBrdGetSlvDevEnv -W {0} -VMType VMUnix -VMName {1}", QuoteArgument(CatToolServices.Instance.CurrentWorkspacePath), QuoteArgument(UnixMachineName));
                if (! String.IsNullOrEmpty(userName))   cmdLine += " -userName " + QuoteArgument(userName);
                if (!String.IsNullOrEmpty(userPass))    cmdLine += " -userPassword " + QuoteArgument(userPass);
                CatDosCommand command = new CatDosCommand("DevOps", cmdLine, "Configure environment") {  ExecEnvironment = cmdEnvironment.EXEC_USER_CONTEXT,
@@ -85,7 +85,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
             return Task.Factory.StartNew(() =>
             {
-                string cmdLine = string.Format("mkBrdSetSlvStartSession -W {0} -Wpreq {1} -Wpackaging {2} -service {3}", workspacePath, prereqPaths, packagingPath, ServiceName);
+                string cmdLine = string.Format("mkBrdSetSlvStartSession -W {0} -Wpreq {1} -Wpackaging {2} -service {3}", QuoteArgument(workspacePath), QuoteArgument(prereqPaths), QuoteArgument(packagingPath), QuoteArgument(ServiceName));
                 CatDosCommand command = new CatDosCommand("DevOps", cmdLine, "Save DevOps environment")
                                                 { ExecEnvironment   = cmdEnvironment.EXEC_USER_CONTEXT,
                                                   OutputPane        = CatwsViewTools.Instance().GetBuildOutputPane("DevOps"),
@@ -100,7 +100,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
             return Task.Factory.StartNew(() =>
             {
-                string cmdLine= string.Format("mkBrdSlvUpdateCode -W {0} -p {1}", CatToolServices.Instance.CurrentWorkspacePath, prereqPaths);
+                string cmdLine= string.Format("mkBrdSlvUpdateCode -W {0} -p {1}", QuoteArgument(CatToolServices.Instance.CurrentWorkspacePath), QuoteArgument(prereqPaths));
                 CatDosCommand command = new CatDosCommand("DevOps", cmdLine ,"UpdateCode") { ExecEnvironment = cmdEnvironment.EXEC_USER_CONTEXT,
                                                                                              OutputPane = CatwsViewTools.Instance().GetBuildOutputPane("DevOps"),
                                                                                              CanBeRestarted = false };
@@ -114,7 +114,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
             return Task.Factory.StartNew(() =>
             {
-                string cmdLine = string.Format("mkBrdSlvValidate -W {0} {1}", CatToolServices.Instance.CurrentWorkspacePath, option);
+                string cmdLine = string.Format("mkBrdSlvValidate -W {0} {1}", QuoteArgument(CatToolServices.Instance.CurrentWorkspacePath), option);
                 CatDosCommand command = new CatDosCommand("DevOps", cmdLine, "Validate") { ExecEnvironment = cmdEnvironment.EXEC_USER_CONTEXT,
                                                                                            OutputPane = CatwsViewTools.Instance().GetBuildOutputPane("DevOps"),
                                                                                            CanBeRestarted = false };
@@ -128,7 +128,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
             return Task.Factory.StartNew(() =>
             {
-                string cmdLine = string.Format("mkBrdInitUploadRtv -service {0} -OS {1} -packaging {2} -outputFileName {3}", serviceName, osName, packagingPath, tmpFile);
+                string cmdLine = string.Format("mkBrdInitUploadRtv -service {0} -OS {1} -packaging {2} -outputFileName {3}", QuoteArgument(serviceName), osName, QuoteArgument(packagingPath), QuoteArgument(tmpFile));
                 CatDosCommand command = new CatDosCommand("DevOps", cmdLine, "Init Upload") { ExecEnvironment = cmdEnvironment.EXEC_USER_CONTEXT,
                                                                                               OutputPane = CatwsViewTools.Instance().GetBuildOutputPane("DevOps"),
                                                                                               CanBeRestarted = false };
@@ -141,7 +141,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
             return Task.Factory.StartNew(() =>
             {
-                string cmdLine = string.Format("mkBrdGenUploadRtv -i {0} -W {1} -outputFileName {2}", initUploadFile,  CatToolServices.Instance.CurrentWorkspacePath, tmpFile);
+                string cmdLine = string.Format("mkBrdGenUploadRtv -i {0} -W {1} -outputFileName {2}", QuoteArgument(initUploadFile),  QuoteArgument(CatToolServices.Instance.CurrentWorkspacePath), QuoteArgument(tmpFile));
                 CatDosCommand command = new CatDosCommand("DevOps", cmdLine , "Gen Upload") { ExecEnvironment = cmdEnvironment.EXEC_USER_CONTEXT,
                                                                                               OutputPane = CatwsViewTools.Instance().GetBuildOutputPane("DevOps"),
                                                                                               CanBeRestarted = false };
@@ -155,7 +155,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
             return Task.Factory.StartNew(() =>
             {
-                string cmdLine =  string.Format("mkBrdDelSlvDevEnv -W {0}", CatToolServices.Instance.CurrentWorkspacePath);
+                string cmdLine =  string.Format("mkBrdDelSlvDevEnv -W {0}", QuoteArgument(CatToolServices.Instance.CurrentWorkspacePath));
                 CatDosCommand command = new CatDosCommand("DevOps", cmdLine , "Remove BRD") { ExecEnvironment = cmdEnvironment.EXEC_USER_CONTEXT,
                                                                                               OutputPane = CatwsViewTools.Instance().GetBuildOutputPane("DevOps"),
                                                                                               CanBeRestarted = false };
@@ -222,57 +222,71 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
             string lastMsg ="";
             stepStatus lastStepStatus = stepStatus.STEP_DONE;
-            string[] lines = File.Exists(e.FullPath)? File.ReadAllLines(e.FullPath) : null;
-            if (lines == null) return;
-            foreach (var line in lines)
+            string[] lines = null;
+            try
             {
-                var data = line.Trim().Split('|');
-                //START|time 
-                if (data[0] == "START")
-                {
-                    currentWS.devopsCommandLog.StartDate = data[1];
-                }
-                //Step
-                else if (data[0] == "NB_STEPS")
-                {
-                    currentWS.devopsCommandLog.numberOfSteps = Convert.ToInt32(data[1]);
-                }
-                else if (data[0] == "RELEASE")
-                {
-                }
-                else if (data[0] == "STEP")
-                {
-                    //STEP|StepNumber| Step description || Error == -1 , Starting = 0, OK == 1 
-                    lastMsg = string.Format(" {0} [{1}/{2}]", data[2], Convert.ToInt32(data[1]) + 1, currentWS.devopsCommandLog.numberOfSteps);
-                    currentWS.devopsCommandLog.Steps.Add(new DevOpsStepItem { State = ValidationItemState.Done, Status = ValidationItemStatus.Success , StepName = lastMsg });
-                    lastStepStatus = stepStatus.STEP_START;
-                    DisplayInfo(currentWS.devopsCommandLog.Nls,lastMsg);
-               
-                }
-                else if (data[0] == "ERROR")
-                {
-                   //ERROR|step description
-                    lastMsg =data[1] ;
-                    currentWS.devopsCommandLog.Steps.Add(new DevOpsStepItem { State = ValidationItemState.Done, Status = ValidationItemStatus.Failure  , StepName = lastMsg});
-                    lastStepStatus=stepStatus.STEP_KO; 
-                    DisplayInfo(currentWS.devopsCommandLog.Nls,lastMsg);
-                    
-                }
-                else if (data[0] == "ENDED")
-                {
-                    //ENDED|0(Success)/1 (Error)
-                    int lastStepVal =Convert.ToInt32(data[1]) ;
-                    currentWS.devopsCommandLog.Steps.Add(new DevOpsStepItem { State = ValidationItemState.Done, Status = (lastStepVal == 0)? ValidationItemStatus.Success : ValidationItemStatus.Failure , StepName = "End." });                            
-                    currentWS.devopsCommandLog.EndDate = data[1];
-                    if(cmdWatcher != null)
-                        IDEEventManager.Instance().SendEvent(new IDEEventArgs(cmdWatcher.Command, cmdStatus.STATUS_FINISHED, stepStatus.STEP_DONE, ""));
-                    if(lastStepVal !=0)
-                        System.Windows.MessageBox.Show("Some errors were detected.", currentWS.devopsCommandLog.Id, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
-                    return;
-                }
-                else
-                    System.Diagnostics.Debug.Assert(false, "unknown parameter in devops log");
+                // the command may still be writing its log: it is read sharing it with the writer
+                using (var sr = new StreamReader(new FileStream(e.FullPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete)))
+                    lines = sr.ReadToEnd().Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
             }
+            catch (IOException) { } // read again at its next change
+            if (lines == null) return;
+            try
+            {
+                foreach (var line in lines)
+                {
+                    var data = line.Trim().Split('|');
+                    //START|time 
+                    if (data[0] == "START")
+                    {
+                        currentWS.devopsCommandLog.StartDate = data[1];
+                    }
+                    //Step
+                    else if (data[0] == "NB_STEPS")
+                    {
+                        currentWS.devopsCommandLog.numberOfSteps = Convert.ToInt32(data[1]);
+                    }
+                    else if (data[0] == "RELEASE")
+                    {
+                    }
+                    else if (data[0] == "STEP")
+                    {
+                        //STEP|StepNumber| Step description || Error == -1 , Starting = 0, OK == 1 
+                        lastMsg = string.Format(" {0} [{1}/{2}]", data[2], Convert.ToInt32(data[1]) + 1, currentWS.devopsCommandLog.numberOfSteps);
+                        currentWS.devopsCommandLog.Steps.Add(new DevOpsStepItem { State = ValidationItemState.Done, Status = ValidationItemStatus.Success , StepName = lastMsg });
+                        lastStepStatus = stepStatus.STEP_START;
+                        DisplayInfo(currentWS.devopsCommandLog.Nls,lastMsg);
+               
+                    }
+                    else if (data[0] == "ERROR")
+                    {
+                       //ERROR|step description
+                        lastMsg =data[1] ;
+                        currentWS.devopsCommandLog.Steps.Add(new DevOpsStepItem { State = ValidationItemState.Done, Status = ValidationItemStatus.Failure  , StepName = lastMsg});
+                        lastStepStatus=stepStatus.STEP_KO; 
+                        DisplayInfo(currentWS.devopsCommandLog.Nls,lastMsg);
+                    
+                    }
+                    else if (data[0] == "ENDED")
+                    {
+                        //ENDED|0(Success)/1 (Error)
+                        int lastStepVal =Convert.ToInt32(data[1]) ;
+                        currentWS.devopsCommandLog.Steps.Add(new DevOpsStepItem { State = ValidationItemState.Done, Status = (lastStepVal == 0)? ValidationItemStatus.Success : ValidationItemStatus.Failure , StepName = "End." });                            
+                        currentWS.devopsCommandLog.EndDate = data[1];
+                        if(cmdWatcher != null)
+                            IDEEventManager.Instance().SendEvent(new IDEEventArgs(cmdWatcher.Command, cmdStatus.STATUS_FINISHED, stepStatus.STEP_DONE, ""));
+                        if(cmdWatcher != null)
+                            cmdWatcher.Dispose(); // the command is over: its log is no longer watched
+                        if(lastStepVal !=0)
+                            System.Windows.MessageBox.Show("Some errors were detected.", currentWS.devopsCommandLog.Id, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                        return;
+                    }
+                    else
+                        System.Diagnostics.Debug.Assert(false, "unknown parameter in devops log");
+                }
+            }
+            catch (IndexOutOfRangeException) { return; } // a line partly written: read again at its next change
+            catch (FormatException) { return; }
             
             System.Diagnostics.Trace.WriteLine("MEssage : \t" + lastMsg);
             
