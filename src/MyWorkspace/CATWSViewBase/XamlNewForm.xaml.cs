@@ -43,6 +43,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         public void OK_Click(object sender, RoutedEventArgs e)
         {
             int index = _provCB.SelectedIndex;
+            if (index < 0)
+                return;
             INewWorkspace bar = _providerList[index] as INewWorkspace;
             if (bar != null && !bar.NewValidation())
                 return;
@@ -53,8 +55,12 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             if (_wsName == null)
                 _wsName = "";
 
-            if (bar != null)
-                bar.OnFinishNewTask(ref _wsName);
+            if (bar != null && bar.OnFinishNewTask(ref _wsName) != 0)
+            {
+                OKBtn.IsEnabled = true;
+                CancelBtn.IsEnabled = true;
+                return;
+            }
 
             for (int i = 0; i < _providerList.Count; i++)
             {
@@ -91,7 +97,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         private void Button_Click(object sender, RoutedEventArgs e)
         {
             int index = _provCB.SelectedIndex;
-            INewWorkspace bar = _providerList[index] as INewWorkspace;
+            INewWorkspace bar = index < 0 ? null : _providerList[index] as INewWorkspace;
             if (bar != null)
                 bar.OnCancelNewTask();
         }

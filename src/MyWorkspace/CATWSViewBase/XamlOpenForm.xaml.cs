@@ -46,6 +46,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         public void OK_Click(object sender, RoutedEventArgs e)
         {
             int index = _provCB.SelectedIndex;
+            if (index < 0)
+                return;
             IOpenWorkspace bar = _providerList[index] as IOpenWorkspace;
             if (bar != null && !bar.OpenValidation())
                 return;
@@ -56,8 +58,12 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             if (_wsName == null)
                 _wsName = "";
 
-            if (bar != null)
-                bar.OnFinishOpenTask(ref _wsName);
+            if (bar != null && bar.OnFinishOpenTask(ref _wsName) != 0)
+            {
+                OKBtn.IsEnabled = true;
+                CancelBtn.IsEnabled = true;
+                return;
+            }
 
             for (int i = 0; i < _providerList.Count; i++)
             {
@@ -94,7 +100,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         private void Button_Click(object sender, RoutedEventArgs e)
         {
             int index = _provCB.SelectedIndex;
-            IOpenWorkspace bar = _providerList[index] as IOpenWorkspace;
+            IOpenWorkspace bar = index < 0 ? null : _providerList[index] as IOpenWorkspace;
             if (bar != null)
                 bar.OnCancelOpenTask();
         }
