@@ -301,6 +301,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
         process.StartInfo.WorkingDirectory = fpath;
         process.StartInfo.Arguments += string.Format(" && Title Build_{0}", EscapeForCmd(wksname));
         process.Start();
+        process.Dispose();
       }
       System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
     }
@@ -368,6 +369,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
           process.StartInfo.Arguments = string.Format(" /k ");
         process.StartInfo.UseShellExecute = false;
         process.Start();
+        process.Dispose();
       }
       System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
     }
