@@ -34,7 +34,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 		{
 			get {
                 DTE2 dte2 = (DTE2)CatToolServices.Instance.ServiceProvider.GetService(typeof(EnvDTE.DTE));
-                Document doc = (Document) dte2.ActiveDocument;
+                Document doc = dte2.ActiveDocument;
 				if(doc==null) return "";
 				TextSelection ts = doc.Selection as TextSelection;
 				if(ts!=null) 
@@ -60,7 +60,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             get
             {
                 DTE2 dte2 = (DTE2)CatToolServices.Instance.ServiceProvider.GetService(typeof(EnvDTE.DTE));
-                Document doc = (Document)dte2.ActiveDocument;
+                Document doc = dte2.ActiveDocument;
                 if (doc == null) return "";
                 TextSelection ts = doc.Selection as TextSelection;
                 if (ts != null)
@@ -108,7 +108,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 			{
                 DTE2 dte2 = (DTE2)CatToolServices.Instance.ServiceProvider.GetService(typeof(EnvDTE.DTE));
 				if(dte2==null) return "";
-				Document doc = (Document) dte2.ActiveDocument;
+				Document doc = dte2.ActiveDocument;
 				if(doc==null) return "";
 				string sWordSelected = CurrentEditorWord;
 
@@ -202,7 +202,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                     //on prend l'imakefile et on regarde LIBRARY, CONSTITUTEPROGRAM ou INTERPROOBJECT 
                     // on recupere le nom du module....
                     string docname = viewObj.Name.Trim();
-					int ityp = CatwsViewTools.ProjectTypeFromImakeFile(Path.Combine(viewObj.FullPath,"ImakeFile.mk").ToString(),ref docname);
+					int ityp = CatwsViewTools.ProjectTypeFromImakeFile(Path.Combine(viewObj.FullPath,"ImakeFile.mk"),ref docname);
                     switch(ityp)
                     {
                         case 0:
@@ -274,7 +274,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 		public static void ControlShiftF()
 		{
 			DTE2 dte2 = (DTE2)CatToolServices.Instance.ServiceProvider.GetService(typeof(EnvDTE.DTE));
-			Document doc = (Document) dte2.ActiveDocument;
+			Document doc = dte2.ActiveDocument;
 			if(doc==null) return;
 			Clipboard.SetText(CatToolServices.FromFullPathToRelative(doc.FullName));
 		}
@@ -380,10 +380,10 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 					int caretline = ts.BottomPoint.Line;
 					//rajouter l'include
 					ts.StartOfDocument(false);
-					TextRanges tr = null; ts.FindPattern(key, 0, ref tr);
+					TextRanges tr = null; ts.FindPattern(key, (int)vsFindOptions.vsFindOptionsNone, ref tr);
 					ts.LineDown();
 					ts.StartOfLine();
-					ts.Insert(textToInsert+Environment.NewLine,1);
+					ts.Insert(textToInsert+Environment.NewLine,(int)vsInsertFlags.vsInsertFlagsCollapseToEnd);
 					ts.GotoLine(caretline+1,false);
 				}
 			}
@@ -497,15 +497,15 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 		public static void FullReview()
 		{
 			string login,coR;
-			string com = login= CATSCMBase.Properties.Settings.Default.Reviewer;
+			string oldLogin = login= CATSCMBase.Properties.Settings.Default.Reviewer;
 			coR = CATSCMBase.Properties.Settings.Default.CoReviewer;
-            using (ReviewerDlg rvDlt = new ReviewerDlg(ReviewerDlg.DataScope.DS_FullRev, login, coR))
+            using (ReviewerDlg rvDlg = new ReviewerDlg(ReviewerDlg.DataScope.DS_FullRev, login, coR))
             {
-                if (rvDlt.ShowDialog() != DialogResult.OK)
+                if (rvDlg.ShowDialog() != DialogResult.OK)
                     return;
-                string com1="";
-				rvDlt.Actors(ref login, ref coR, ref com1);
-                if (com != login)
+                string com="";
+				rvDlg.Actors(ref login, ref coR, ref com);
+                if (oldLogin != login)
                 {
                     CATSCMBase.Properties.Settings.Default.Reviewer = login;
                     CATSCMBase.Properties.Settings.Default.Save();
@@ -517,7 +517,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                 }
 
                 string qrdate = DateTime.Now.ToString("yy:MM:dd");
-				string sString = "* @fullReview "+login + " " + coR + " " + qrdate + " " + com1;
+				string sString = "* @fullReview "+login + " " + coR + " " + qrdate + " " + com;
 				AddLineInDocument2("* @fullReview", sString);
 			}
 		}
@@ -525,15 +525,15 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         public static void FullReview(List<string> docList)
         {
             string login, coR;
-            string com = login = CATSCMBase.Properties.Settings.Default.Reviewer;
+            string oldLogin = login = CATSCMBase.Properties.Settings.Default.Reviewer;
             coR = CATSCMBase.Properties.Settings.Default.CoReviewer;
-            using (ReviewerDlg rvDlt = new ReviewerDlg(ReviewerDlg.DataScope.DS_FullRev, login, coR))
+            using (ReviewerDlg rvDlg = new ReviewerDlg(ReviewerDlg.DataScope.DS_FullRev, login, coR))
             {
-                if (rvDlt.ShowDialog() != DialogResult.OK)
+                if (rvDlg.ShowDialog() != DialogResult.OK)
                     return;
-                string com1 = "";
-                rvDlt.Actors(ref login, ref coR, ref com1);
-                if (com != login)
+                string com = "";
+                rvDlg.Actors(ref login, ref coR, ref com);
+                if (oldLogin != login)
                 {
                     CATSCMBase.Properties.Settings.Default.Reviewer = login;
                     CATSCMBase.Properties.Settings.Default.Save();
@@ -545,7 +545,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                 }
 
                 string qrdate = DateTime.Now.ToString("yy:MM:dd");
-                string sString = "* @fullReview " + login + " " + coR + " " + qrdate + " " + com1;
+                string sString = "* @fullReview " + login + " " + coR + " " + qrdate + " " + com;
                 Window wDoc;
                 foreach (string docname in docList)
                 {
@@ -572,33 +572,33 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                 if (string.IsNullOrEmpty(headerFile)) throw new ArgumentNullException("headerFile");
 
                 DTE2 dte2 = (DTE2)CatToolServices.Instance.ServiceProvider.GetService(typeof(EnvDTE.DTE));
-                Document doc = (Document)dte2.ActiveDocument;
+                Document doc = dte2.ActiveDocument;
                 if (doc == null) return "";
 
                 string sFullPath = doc.FullName;
                 string sDocPath = System.IO.Path.GetDirectoryName(sFullPath);
-                string sFile = "";
+                string sFrameworkPath = "";
                 // cas where sDocPath is NN null
                 if (sDocPath != null)
                 {
                     string sParent = System.IO.Directory.GetParent(sDocPath).FullName;//get module directory
-                    string sKasM = "";
+                    string sModuleName = "";
                     string sFrameworkName;
                     if ((CatModule.IsAModule(sParent)))
                     {//the source file is a module
-                        sKasM = Path.GetFileName(sParent);
+                        sModuleName = Path.GetFileName(sParent);
                         sFrameworkName = System.IO.Directory.GetParent(sParent).Name;
-                        sFile = System.IO.Directory.GetParent(sParent).FullName;
+                        sFrameworkPath = System.IO.Directory.GetParent(sParent).FullName;
                     }
                     else
                     {//the source file is a framework
                         sFrameworkName = Path.GetFileName(sParent);
-                        sFile = sParent;
+                        sFrameworkPath = sParent;
                     }
 
                     sFullPath = CatToolServices.FromFullPathToRelative(sFullPath);
 
-                    string InterfacePath = SearchCorrespondingHeader2(sFile, sKasM, headerFile);
+                    string InterfacePath = SearchCorrespondingHeader2(sFrameworkPath, sModuleName, headerFile);
                     if (InterfacePath.Length > 0)
                     {
                         return InterfacePath;//quit
@@ -628,11 +628,10 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             string srcpath = "";// get reference FW esthetic header....
             foreach (string pathprln in prereqlst)
             {
-                string pathL = pathprln;
-                if (string.IsNullOrEmpty(pathL) || (!Directory.Exists(pathL)))
+                if (string.IsNullOrEmpty(pathprln) || (!Directory.Exists(pathprln)))
                     continue;
 
-                srcpath = Path.Combine(pathL, fwName);
+                srcpath = Path.Combine(pathprln, fwName);
                 if (Directory.Exists(srcpath))
                 {
                     break;
@@ -647,12 +646,10 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
             foreach (string pathprln in prereqlst)
             {
-                string pathL = pathprln;
-
                 foreach (string fw in lst)
                 {
                     // Rule by default is LocalInterfaces
-                    string interfacePath = Path.Combine(pathL, fw);
+                    string interfacePath = Path.Combine(pathprln, fw);
                     srcpath = Path.Combine(interfacePath, module, "LocalInterfaces");
                     string filename = LookForFile(srcpath, shortFileName);
                     if (!string.IsNullOrEmpty(filename))
@@ -769,8 +766,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             string IdentityCardPath = "";// get reference FW esthetic header....
             foreach (string pathprln in prereqlst)
             {
-                string pathL = pathprln;
-                IdentityCardPath = Path.Combine(pathL, fwname);
+                IdentityCardPath = Path.Combine(pathprln, fwname);
                 if (Directory.Exists(IdentityCardPath))
                 {
                     break;
@@ -797,25 +793,23 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             lst.Insert(0, fwname);//les cartes ne mettent jamais leur nom
             foreach (string pathprln in prereqlst)
             {
-                string pathL = pathprln;
-
                 foreach (string fw_pr in lst)
                 {//read the FWName
-                    string srcpath = pathL + sep + fw_pr;
+                    string srcpath = pathprln + sep + fw_pr;
 
                     if (!Directory.Exists(srcpath))
                     {
                         continue;
                     }
 
-                    // search if there are any KSource folder in the FW KSource
-                    string strKasExt = "*.m";
-                    string[] ksources = Directory.GetDirectories(srcpath, strKasExt);
-                    foreach (string ksrcdirname in ksources)
+                    // search the module folders (*.m) of the FW
+                    string moduleDirPattern = "*.m";
+                    string[] moduleDirs = Directory.GetDirectories(srcpath, moduleDirPattern);
+                    foreach (string moduleDir in moduleDirs)
                     {
-                        if (File.Exists(ksrcdirname + sep + "src" + sep + shortfilename))
+                        if (File.Exists(moduleDir + sep + "src" + sep + shortfilename))
                         {
-                            return ksrcdirname + sep + "src" + sep + shortfilename;
+                            return moduleDir + sep + "src" + sep + shortfilename;
                         }
                     }
                 }
@@ -894,7 +888,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                     return null;
                 DTE2 dte2 = (DTE2)CatToolServices.Instance.ServiceProvider.GetService(typeof(EnvDTE.DTE));
                 if (dte2 != null && dte2.ItemOperations != null)
-                    return dte2.ItemOperations.OpenFile(fullFilePath, "{00000000-0000-0000-0000-000000000000}");
+                    return dte2.ItemOperations.OpenFile(fullFilePath, EnvDTE.Constants.vsViewKindPrimary);
 			}
             catch (Exception ex)
             {
@@ -911,7 +905,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 		{
 			DTE2 dte2 = (DTE2)CatToolServices.Instance.ServiceProvider.GetService(typeof(EnvDTE.DTE));
 			if(dte2==null) return;
-			Document doc = (Document) dte2.ActiveDocument;
+			Document doc = dte2.ActiveDocument;
 			if(doc==null) return;
 			TextSelection ts = doc.Selection as TextSelection;
 			if(ts==null) return;
@@ -977,7 +971,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             DTE2 dte2 = (DTE2)CatToolServices.Instance.ServiceProvider.GetService(typeof(EnvDTE.DTE));
             if (dte2 == null)
                 return res;
-            Document doc = (Document)dte2.ActiveDocument;
+            Document doc = dte2.ActiveDocument;
             if (doc == null)
                 return res;
             TextSelection ts = doc.Selection as TextSelection;
@@ -1015,7 +1009,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 		{
 			DTE2 dte2 = (DTE2)CatToolServices.Instance.ServiceProvider.GetService(typeof(EnvDTE.DTE));
 			if(dte2==null) return;
-			Document doc = (Document) dte2.ActiveDocument;
+			Document doc = dte2.ActiveDocument;
 			if(doc==null) return;
 			TextSelection ts = doc.Selection as TextSelection;
 			// changer les options de recherche..On parle bien du document active

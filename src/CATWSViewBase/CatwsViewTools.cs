@@ -388,8 +388,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                 exeFile = @"CNext.exe";
             if (!exeFile.EndsWith(".exe",StringComparison.OrdinalIgnoreCase))
                 exeFile += @".exe";
-            string absExeFile = Path.Combine(@"..", environmentName, @"code", @"bin", exeFile);
-            absExeFile = Path.Combine(@"..", absExeFile);
+            string defaultExeFile = Path.Combine(@"..", environmentName, @"code", @"bin", exeFile);
+            defaultExeFile = Path.Combine(@"..", defaultExeFile);
             // Bug Fix #4058 Exe destination in DS projects
             // When using fetch/commit,The FW setting is not copied into My workspace .
             // this leads to an exe file path specified with the FW path even in the DS Project.
@@ -404,7 +404,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             switch (projtyp)
             {
                 case 1: relativeExeFile = relativeExeFile.Replace(@".m", @".exe");break;
-                default: relativeExeFile = absExeFile;
+                default: relativeExeFile = defaultExeFile;
                     break;
             }
             
@@ -448,11 +448,11 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                         if (shell != null)
                         {
                             // find give window
-                            IVsWindowFrame instanceWindowScrutinator;
-                            int result = shell.FindToolWindow((uint)__VSCREATETOOLWIN.CTW_fMultiInstance, ref guid, out instanceWindowScrutinator);
+                            IVsWindowFrame windowFrame;
+                            int result = shell.FindToolWindow((uint)__VSCREATETOOLWIN.CTW_fMultiInstance, ref guid, out windowFrame);
                             // present it
-                            if (result == Microsoft.VisualStudio.VSConstants.S_OK && instanceWindowScrutinator != null)
-                                instanceWindowScrutinator.Show();
+                            if (result == Microsoft.VisualStudio.VSConstants.S_OK && windowFrame != null)
+                                windowFrame.Show();
                         }
                     }
                 }
@@ -531,16 +531,16 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                         continue;
                     }
 
-                    ProjectItemElement agentItem = slItemGroupFilters.AddItem(@"Filter", sDirShortName);
-                    agentItem.AddMetadata(@"UniqueIdentifier", @"{" + Guid.NewGuid().ToString() + @"}");
+                    ProjectItemElement filterItem = slItemGroupFilters.AddItem(@"Filter", sDirShortName);
+                    filterItem.AddMetadata(@"UniqueIdentifier", @"{" + Guid.NewGuid().ToString() + @"}");
                     PopulateProjectAndFilterFiles(vcProj, slItemGroupCPlusPlus, sDirShortName, fullSubDirName, 2);
                     string[] srSubSubDirs = Directory.GetDirectories(fullSubDirName, @"*", SearchOption.AllDirectories);
                     for (int j = 0; j < srSubSubDirs.Length; j++)
                     {
                         string fullSubSubDirName = srSubSubDirs[j];
                         sDirShortName = fullSubSubDirName.Substring(prefixLen);
-                        agentItem = slItemGroupFilters.AddItem(@"Filter", sDirShortName);
-                        agentItem.AddMetadata(@"UniqueIdentifier", @"{" + Guid.NewGuid() + @"}");
+                        filterItem = slItemGroupFilters.AddItem(@"Filter", sDirShortName);
+                        filterItem.AddMetadata(@"UniqueIdentifier", @"{" + Guid.NewGuid() + @"}");
                         if (Directory.GetFiles(fullSubSubDirName).Length > 0)
                             PopulateProjectAndFilterFiles(vcProj, slItemGroupCPlusPlus, sDirShortName, fullSubSubDirName, 2);
                     }
@@ -611,9 +611,9 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             {
                 if (regkey != null)
                 {
-                    string dest = regkey.GetValue(@"InstallDir").ToString();
-                    dest = dest.Replace(@"Common7\IDE\", "VC\\VCWizards\\default.vcxproj");
-                    File.Copy(dest, sProjectFullName);
+                    string templateFile = regkey.GetValue(@"InstallDir").ToString();
+                    templateFile = templateFile.Replace(@"Common7\IDE\", "VC\\VCWizards\\default.vcxproj");
+                    File.Copy(templateFile, sProjectFullName);
                 }
             }
 
@@ -651,8 +651,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                 string relativeName = prof == 2 ? @"..\..\" : @"..\..\..\";
                 relativeName += fileName.Substring(len);
                 vcProj.AddItem(buildTag, relativeName);
-                var agentItem = slItemGroupCPlusPlus.AddItem(buildTag, relativeName);
-                agentItem.AddMetadata(@"Filter", shortname);
+                var fileItem = slItemGroupCPlusPlus.AddItem(buildTag, relativeName);
+                fileItem.AddMetadata(@"Filter", shortname);
             }
 
         }
@@ -709,8 +709,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                     {
                         continue;
                     }
-                    ProjectItemElement agentItem = slItemGroupFilters.AddItem(@"Filter", sDirShortName);
-                    agentItem.AddMetadata(@"UniqueIdentifier", @"{" + Guid.NewGuid().ToString()
+                    ProjectItemElement filterItem = slItemGroupFilters.AddItem(@"Filter", sDirShortName);
+                    filterItem.AddMetadata(@"UniqueIdentifier", @"{" + Guid.NewGuid().ToString()
                       + @"}");
                     PopulateProjectAndFilterFiles(vcProj, slItemGroupCPlusPlus, sDirShortName, srSubDir, 3);
 
@@ -719,8 +719,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                     foreach (string srSubSubDir in srSubSubDirs)
                     {
                         sDirShortName = srSubSubDir.Substring(prefixLen);
-                        agentItem = slItemGroupFilters.AddItem(@"Filter", sDirShortName);
-                        agentItem.AddMetadata(@"UniqueIdentifier", @"{" + Guid.NewGuid().ToString()
+                        filterItem = slItemGroupFilters.AddItem(@"Filter", sDirShortName);
+                        filterItem.AddMetadata(@"UniqueIdentifier", @"{" + Guid.NewGuid().ToString()
                           + @"}");
                         if (Directory.GetFiles(srSubSubDir).Length > 0)
                             PopulateProjectAndFilterFiles(vcProj, slItemGroupCPlusPlus, sDirShortName, srSubSubDir, 3);
@@ -869,16 +869,16 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
                         Solution2 solution = dte.Solution
                                                                   as Solution2;
-                        Project vFolderName = (from Project pi in solution.Projects where pi.Name == folderName select pi).FirstOrDefault();
+                        Project folderProject = (from Project pi in solution.Projects where pi.Name == folderName select pi).FirstOrDefault();
                         SolutionFolder sf = null;
-                        if (vFolderName == null)
+                        if (folderProject == null)
                         {
                             Project aProject = solution.AddSolutionFolder(folderName);
                             if (aProject != null)
                                 sf = aProject.Object as SolutionFolder;
                         }
                         else
-                            sf = vFolderName.Object as SolutionFolder;
+                            sf = folderProject.Object as SolutionFolder;
 
                         if (sf == null)
                         {
@@ -928,11 +928,9 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
             projname =projname.Replace(".mweb","");
             string errormessage = "";
-            var dte = CatToolServices.Instance.ServiceProvider.GetService(typeof(_DTE)) as _DTE;
-
             pi.Properties.Item("WebApplication.AspNetDebugging").Value = false;
 
-            string append = "http://xxx:0000";
+            string serverUrl = "http://xxx:0000";
             string configfile = Path.Combine(new string[] { CatToolServices.Instance.CurrentWorkspacePath, @"toolsdata", @"ITEnovia", @"win_b64", "ENOVIA_config_server" });
             if (File.Exists(configfile))
             {
@@ -940,12 +938,12 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                 var res = filecontent.Split('|');
                 if (res.Count() > 15)
                 {
-                    append = res[15];
+                    serverUrl = res[15];
                 }
             } else            
                 errormessage += "Please don't forget to define your Eno4All Server.\n";
             
-            string glstall = append + @"#app:";
+            string startUrl = serverUrl + @"#app:";
             IPGlobalProperties ipProperties = IPGlobalProperties.GetIPGlobalProperties();
 
             string port = CatToolServices.Instance.GetEnvValue(@"CATMkWebAppServerPort");
@@ -971,9 +969,9 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                                             port, modulename, startupfile);
             string initialpage4dec = HttpUtility.UrlEncode(initialpage);
                 
-            glstall += initialpage4dec;
+            startUrl += initialpage4dec;
             pi.Properties.Item("WebApplication.DebugStartAction").Value = 3;
-            pi.Properties.Item("WebApplication.StartExternalUrl").Value = glstall;
+            pi.Properties.Item("WebApplication.StartExternalUrl").Value = startUrl;
 
             if (!string.IsNullOrEmpty(errormessage))
             {
@@ -996,8 +994,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                             Directory.CreateDirectory(candidate);
                         }
                         candidate = Path.Combine(candidate, Path.GetFileName(dn));
-                        var src = dn;
-                        JunctionPoint.Create(candidate,src,false);
+                        JunctionPoint.Create(candidate,dn,false);
                         envDTEproject.ProjectItems.AddFromDirectory(candidate);
                     
                 }
@@ -1055,8 +1052,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                     break;
                 }
             }
-            int p = ProjectTypeFromImakeFile(imakeFile, ref dllName);
-            return p;
+            return ProjectTypeFromImakeFile(imakeFile, ref dllName);
         }
 
         /// <summary>
@@ -1074,22 +1070,22 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                 {
                     while (!file.EndOfStream)
                     {
-                        string ligneString = file.ReadLine();
-                        if (ligneString == null)
+                        string line = file.ReadLine();
+                        if (line == null)
                             continue;
 
-                        string sl4c = ligneString.ToLowerInvariant();
-                        if (sl4c.StartsWith(@"built_object_type", StringComparison.Ordinal))
+                        string lowerLine = line.ToLowerInvariant();
+                        if (lowerLine.StartsWith(@"built_object_type", StringComparison.Ordinal))
                         {
-                            if (sl4c.Contains(@"load module")) projectType = 1;
-                            if (sl4c.Contains(@"shared library")) projectType = 3;
-                            if (sl4c.Contains(@"runtime")) projectType = 3;
+                            if (lowerLine.Contains(@"load module")) projectType = 1;
+                            if (lowerLine.Contains(@"shared library")) projectType = 3;
+                            if (lowerLine.Contains(@"runtime")) projectType = 3;
                         }
-                        else if (sl4c.StartsWith(@"program_name", StringComparison.Ordinal))
+                        else if (lowerLine.StartsWith(@"program_name", StringComparison.Ordinal))
                         {
                             // get the d'll name coz a project in a module can 
-                            int index = ligneString.IndexOf('=');
-                            Dllname = ((index > 0) ? ligneString.Substring(index = ++index) : "");
+                            int index = line.IndexOf('=');
+                            Dllname = ((index > 0) ? line.Substring(index + 1) : "");
                             Dllname = Dllname.Trim();
                         }
                     }
@@ -1305,9 +1301,9 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                 var shell = (IVsUIShell)(CatToolServices.Instance.ServiceProvider.GetService(typeof(IVsUIShell)));
 
                 // must check if window is open or not
-                IVsWindowFrame instanceWindowScrutinator;
-                var guid = new System.Guid("B382A533-AB11-4bf7-97D4-949831462AE1");
-                int result = shell.FindToolWindow((uint)__VSCREATETOOLWIN.CTW_fMultiInstance, ref guid, out instanceWindowScrutinator);
+                IVsWindowFrame windowFrame;
+                var guid = typeof(CatComponentPane).GUID;
+                int result = shell.FindToolWindow((uint)__VSCREATETOOLWIN.CTW_fMultiInstance, ref guid, out windowFrame);
                 if (result != Microsoft.VisualStudio.VSConstants.S_OK) return;
 
                 if (dte != null && dte.Windows != null) _compoWindow = dte.Windows.Item(@"{B382A533-AB11-4bf7-97D4-949831462AE1}");

@@ -41,9 +41,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         {
             get
             {
-                CatwsViewTreeNode curNode = WorkspaceTree.CurSelectedNode as CatwsViewTreeNode ??
-                                           (WorkspaceNode as CatwsViewTreeNode);
-                return curNode;
+                return WorkspaceTree.CurSelectedNode as CatwsViewTreeNode ??
+                       (WorkspaceNode as CatwsViewTreeNode);
             }
         }
 
@@ -88,7 +87,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                         CatEventManager.Instance().SendRequestEvent(
                             new CatActivateEventArgs(CATCommands.CATWSViewChanged, this));
                         var wsContLst = new System.Collections.Generic.List<CATWSViewToolBarAdaptor>
-                                            {(CATWSViewToolBarAdaptor) this};
+                                            {this};
                         string wsName = args.WorkspaceName;
                         CatGenericCommands.NewWorkspace(wsContLst, wsName);
                         break;
@@ -98,7 +97,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                         CatEventManager.Instance().SendRequestEvent(
                             new CatActivateEventArgs(CATCommands.CATWSViewChanged, this));
                         var wsContLst = new System.Collections.Generic.List<CATWSViewToolBarAdaptor>
-                                            {(CATWSViewToolBarAdaptor) this};
+                                            {this};
                         string wsName = args.WorkspaceName;
                         CatGenericCommands.OpenWorkspace(wsContLst, wsName);
                         break;

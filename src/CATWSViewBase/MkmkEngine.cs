@@ -25,7 +25,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             CatToolServices.Instance.ExecuteDosCommand(cmd);
 
             string[] paths = cmd.Trace.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
-            for (int j = 1; j < paths.Length; j++) pathList.Add(paths[j].ToString());
+            for (int j = 1; j < paths.Length; j++) pathList.Add(paths[j]);
 
             return pathList;
         }
@@ -274,31 +274,31 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                     && !lowerline.Contains(": fatal error "))
                     return;
 
-                int iocum = _line.IndexOf("(", StringComparison.OrdinalIgnoreCase);
-                if (iocum < 0) return;
+                int index = _line.IndexOf("(", StringComparison.OrdinalIgnoreCase);
+                if (index < 0) return;
 
-                string path = _line.Substring(0, iocum);
-                _line = _line.Substring(iocum + 1);
+                string path = _line.Substring(0, index);
+                _line = _line.Substring(index + 1);
 
-                iocum = _line.IndexOf(")", StringComparison.OrdinalIgnoreCase);
-                if (iocum < 0) return;
+                index = _line.IndexOf(")", StringComparison.OrdinalIgnoreCase);
+                if (index < 0) return;
                 int line = 1;
-                Int32.TryParse(_line.Substring(0, iocum), out line);
+                Int32.TryParse(_line.Substring(0, index), out line);
 
                 var severity = vsTaskPriority.vsTaskPriorityHigh;
-                iocum += 10;
+                index += 10;
 
                 if (lowerline.IndexOf(": warning", StringComparison.OrdinalIgnoreCase) > 0)
                 {
                     severity = vsTaskPriority.vsTaskPriorityLow;
-                    iocum += 2;
+                    index += 2;
                 }
                 else
                     _nberrors++;
 
                 OutputPane.OutputTaskItemString(outline.Data, severity, "BuildCompile",
                                                 vsTaskIcon.vsTaskIconSquiggle, path, line,
-                                                "[MkCheck] " + _line.Substring(Math.Min(iocum, _line.Length)), true);
+                                                "[MkCheck] " + _line.Substring(Math.Min(index, _line.Length)), true);
 
                 if (_nberrors <= 100) return;
 
