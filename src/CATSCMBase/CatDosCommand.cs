@@ -62,15 +62,6 @@ namespace QuavaNex.VisualStudio.CATSCMBase
         public cmdEnvironment ExecEnvironment { get; set; }
 
         /// <summary>
-        /// Older name of ExecEnvironment
-        /// </summary>
-        public cmdEnvironment _ExecEnvironment
-        {
-            get { return ExecEnvironment; }
-            set { ExecEnvironment = value; }
-        }
-
-        /// <summary>
         /// Everything the command printed
         /// </summary>
         public StringBuilder Trace { get; private set; }

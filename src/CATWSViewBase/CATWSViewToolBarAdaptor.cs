@@ -12,7 +12,6 @@ using EnvDTE80;
 using QuavaNex.VisualStudio.CATSCMBase;
 using Solution = EnvDTE._Solution;
 using System.Diagnostics;
-using Alias = QuavaNex.VisualStudio.CATWSViewBase.CATWSViewBase_nls; 
 
 namespace QuavaNex.VisualStudio.CATWSViewBase
 {
@@ -132,10 +131,10 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 			if (_newButton == null && CATWSViewBase.ResourceManager != null)
 			{
 				var img = (Image)CATWSViewBase.ResourceManager.GetObject("new.bmp");
-				button = new ToolStripButton(Alias.Load, img, NewWS_Click, "SCMNew")
+				button = new ToolStripButton(CATWSViewBase_nls.Load, img, NewWS_Click, "SCMNew")
 				{
 					DisplayStyle = ToolStripItemDisplayStyle.Image,
-					ToolTipText = Alias.New,
+					ToolTipText = CATWSViewBase_nls.New,
 					Size = new Size(37, 22)
 				};
 			}
@@ -153,10 +152,10 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 			if (_openButton == null && CATWSViewBase.ResourceManager != null)
 			{
 				var img = (Image)CATWSViewBase.ResourceManager.GetObject("Open.bmp");
-				button = new ToolStripButton(Alias.Open, img, OpenWS_Click, "SCMOpen")
+				button = new ToolStripButton(CATWSViewBase_nls.Open, img, OpenWS_Click, "SCMOpen")
 				{
 					DisplayStyle = ToolStripItemDisplayStyle.Image,
-					ToolTipText = Alias.Open,
+					ToolTipText = CATWSViewBase_nls.Open,
 					Size = new Size(37, 22)
 				};
 			}
@@ -176,9 +175,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 		void NewWS_Click(object sender, EventArgs e)
 		{
 			var catViewSingleToUpdate = new List<CATWSViewToolBarAdaptor> { this };
-			var emp = string.Empty;
 			// call the command
-			CatGenericCommands.NewWorkspace(catViewSingleToUpdate, emp);
+			CatGenericCommands.NewWorkspace(catViewSingleToUpdate, string.Empty);
 		}
 		/// <summary>
 		/// open ws event handler
@@ -186,9 +184,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 		void OpenWS_Click(object sender, EventArgs e)
 		{
 			var catViewSingleToUpdate = new List<CATWSViewToolBarAdaptor> { this };
-			var emp = string.Empty;
 			// call the command
-			CatGenericCommands.OpenWorkspace(catViewSingleToUpdate, emp);
+			CatGenericCommands.OpenWorkspace(catViewSingleToUpdate, string.Empty);
 		}
 
 		/// <summary>
@@ -206,7 +203,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 			var save = false;
 			if (dte.Solution.IsDirty)
 			{
-				var result = MessageBox.Show(Alias.SaveChangesToTheCurrentSolution, Alias.Open, MessageBoxButtons.YesNoCancel,
+				var result = MessageBox.Show(CATWSViewBase_nls.SaveChangesToTheCurrentSolution, CATWSViewBase_nls.Open, MessageBoxButtons.YesNoCancel,
 											 MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 				if (result == DialogResult.Cancel) return false;
 				else if (result == DialogResult.Yes) save = true;
@@ -297,7 +294,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 			if (curNode == null)
 				return;
 
-			var listTracted = new Hashtable();
+			var componentFiles = new Hashtable();
 			if (curNode.Nodes.Count > 0)
 			{
 				foreach (TreeNode node in curNode.Nodes[0].Nodes)
@@ -305,7 +302,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 					var treeNode = node as CatwsViewTreeNode;
 					if (treeNode == null) continue;
 
-					CatwsViewTools.Instance().GetObjectList(curNode.AssocObject.FullPath, treeNode.AssocObject, ref listTracted);
+					CatwsViewTools.Instance().GetObjectList(curNode.AssocObject.FullPath, treeNode.AssocObject, ref componentFiles);
 
 				}
 			}
@@ -317,7 +314,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 			try
 			{
 				componentView.Invoke(new ComponentView.FillComponentList(componentView.FillComponentListUi),
-					                 curNode.AssocObject.FullPath, listTracted);
+					                 curNode.AssocObject.FullPath, componentFiles);
 			}
 			catch (Exception ex)
 			{

@@ -88,9 +88,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         commandLineInfoDispatcher.EnvironmentVariables["PATH"] = string.Join(";", path);
 
         var client = new CommandLineClient(commandLineInfoDispatcher);
-        var commandPromptClient = new CommandPromptClient(client);
-
-        return commandPromptClient;
+        return new CommandPromptClient(client);
       });
     }
 
@@ -187,30 +185,26 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
     public ToolStripMenuItem GetMkMk_Item(int iconType)
     {
       System.Drawing.Image img = iconType == 1 ? CATWSViewBase.gear_11 : CATWSViewBase.gear_1;
-      ToolStripMenuItem item = new ToolStripMenuItem(CATWSViewBase_nls.BuildWithMkmk, img, OnMkMk2);
-      return item;
+      return new ToolStripMenuItem(CATWSViewBase_nls.BuildWithMkmk, img, OnMkMk2);
     }
 
     public ToolStripMenuItem GetMkMkAll_Item(int iconType)
     {
       System.Drawing.Image img = iconType == 1 ? CATWSViewBase.gear_31 : CATWSViewBase.gear_3;
-      ToolStripMenuItem item = new ToolStripMenuItem(CATWSViewBase_nls.BuildAllWithMkmk, img, OnMkMkAll);
-      return item;
+      return new ToolStripMenuItem(CATWSViewBase_nls.BuildAllWithMkmk, img, OnMkMkAll);
     }
 
     public ToolStripMenuItem GetMkLnkAll_Item(int iconType)
     {
       System.Drawing.Image img = iconType == 1 ? CATWSViewBase.gear_21 : CATWSViewBase.gear_2;
-      ToolStripMenuItem item = new ToolStripMenuItem(CATWSViewBase_nls.LinkAll, img, OnLinkAll);
-      return item;
+      return new ToolStripMenuItem(CATWSViewBase_nls.LinkAll, img, OnLinkAll);
     }
 
     public ToolStripMenuItem Extract_Item
     {
       get
       {
-        ToolStripMenuItem item = new ToolStripMenuItem(CATWSViewBase_nls.OpenSolution, CATWSViewBase.openHS, OnExtractSolution);
-        return item;
+        return new ToolStripMenuItem(CATWSViewBase_nls.OpenSolution, CATWSViewBase.openHS, OnExtractSolution);
       }
     }
 
@@ -1479,25 +1473,25 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
             string[] path = headPath.Split(Path.DirectorySeparatorChar);
             TreeNode wsTreeNode = _mkEngineUI.WorkspaceNode;
-            TreeNode[] modTreeNodeArr = wsTreeNode.Nodes[0].Nodes.Find(path[0], false);
-            if (modTreeNodeArr.Length > 0)
+            TreeNode[] foundNodes = wsTreeNode.Nodes[0].Nodes.Find(path[0], false);
+            if (foundNodes.Length > 0)
             {
-              TreeNode modTreeNode = modTreeNodeArr[0];
+              TreeNode fwTreeNode = foundNodes[0];
               if (isModule && path.Length > 1)
               {
-                modTreeNodeArr = modTreeNode.Nodes.Find(path[1], false);
-                if (modTreeNodeArr.Length > 0)
+                foundNodes = fwTreeNode.Nodes.Find(path[1], false);
+                if (foundNodes.Length > 0)
                 {
-                  TreeNode fwTreeNode = modTreeNodeArr[0];
-                  if (!nodeList.Contains(fwTreeNode))
+                  TreeNode modTreeNode = foundNodes[0];
+                  if (!nodeList.Contains(modTreeNode))
                   {
-                    nodeList.Add(fwTreeNode);
+                    nodeList.Add(modTreeNode);
                   }
                 }
               }
               else if (isFw)
               {
-                if (!nodeList.Contains(modTreeNode)) nodeList.Add(modTreeNode);
+                if (!nodeList.Contains(fwTreeNode)) nodeList.Add(fwTreeNode);
               }
             }
 
@@ -1550,9 +1544,9 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
     private void OnCreateMWebProject(object sender, EventArgs e)
     {
       if(_mkEngineUI == null || _mkEngineUI.WorkspaceTree == null)
-        throw new Exception(string.Format(System.Globalization.CultureInfo.CurrentUICulture, "Cannot get mkmk engine."));
+        throw new Exception("Cannot get mkmk engine.");
       var vs = (EnvDTE80.DTE2)CatToolServices.Instance.ServiceProvider.GetService(typeof(DTE));
-      if (vs == null || vs.ItemOperations == null) { throw new Exception(string.Format(System.Globalization.CultureInfo.CurrentUICulture, "Cannot get Visual Environment.")); }
+      if (vs == null || vs.ItemOperations == null) { throw new Exception("Cannot get Visual Environment."); }
 
       var path = Path.Combine(CatToolServices.Instance.CurrentWorkspacePath, "ToolsData", CatToolServices.VisualVersion);
       string templatepath = Assembly.GetExecutingAssembly().Location;

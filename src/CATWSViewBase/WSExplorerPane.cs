@@ -109,7 +109,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                 process.StartInfo.EnvironmentVariables[key] = CatToolServices.Instance.afterChangeDictionary[key];
             }
 
-            process.StartInfo.Arguments = string.Format(" /k  cls");
+            process.StartInfo.Arguments = " /k  cls";
             if (node != null)
             {
                 CatWsViewObject catObject = node.AssocObject;;
@@ -167,7 +167,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                 var m = new System.ComponentModel.ComponentResourceManager(typeof(WSExplorerPane));
                 var doscommand = new CatDosCommand(m.GetString("Other"), command, CATWSViewBase_nls.Explore)
                     {
-                        RegisterTrace = false, _ExecEnvironment = cmdEnvironment.DOS
+                        RegisterTrace = false, ExecEnvironment = cmdEnvironment.DOS
                     };
 
                 CatToolServices.Instance.ExecuteDosCommand(doscommand);
@@ -197,7 +197,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                 }
             }
             else
-                process.StartInfo.Arguments = string.Format(" /k ");
+                process.StartInfo.Arguments = " /k ";
             process.StartInfo.UseShellExecute = false;
             process.Start();
             process.Dispose();
@@ -353,10 +353,9 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             scmMNode.RefreshPropertyPane();
 
             // Based on OnEdit in  ktsContainerBroker.cs
-            var oCont = (object)scmMNode;
 
-            var latestSelections = new ArrayList { oCont };
-            var selectableObjects = new ArrayList { oCont };
+            var latestSelections = new ArrayList { scmMNode };
+            var selectableObjects = new ArrayList { scmMNode };
             if (SelectionContainer == null) return;
            
             if(SelectionContainer != null)
@@ -396,12 +395,12 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                     var eventArgs = args as CatActivateEventArgs;
                     if (eventArgs != null)
                     {
-                        var cloutilitiesAdaptor = eventArgs.Adaptor as CATWSViewToolBarAdaptor;
-                        if (_EngineTSCBx != null && cloutilitiesAdaptor != null)
+                        var adaptor = eventArgs.Adaptor as CATWSViewToolBarAdaptor;
+                        if (_EngineTSCBx != null && adaptor != null)
                         {
                             try
                             {
-                                var index = _EngineTSCBx.Items.IndexOf(cloutilitiesAdaptor);
+                                var index = _EngineTSCBx.Items.IndexOf(adaptor);
                                 if(index >= 0)
                                     _EngineTSCBx.SelectedIndex = index;
                             }catch (Exception)

@@ -35,13 +35,13 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.Model
             if (ctxtMenu == null)
                 throw new ArgumentNullException("ctxtMenu", CATWSViewBase_nls.is_null);
 
-            MkMenus cum = MkMenus.Instance();
+            MkMenus menus = MkMenus.Instance();
 
             ctxtMenu.Items.Clear();
-            ctxtMenu.Items.Add(cum.DeleteItem);
+            ctxtMenu.Items.Add(menus.DeleteItem);
             ctxtMenu.Items.Add(new ToolStripSeparator());
-            ctxtMenu.Items.Add(cum.ExploreFwItem);
-            ctxtMenu.Items.Add(cum.RefreshFwItem);
+            ctxtMenu.Items.Add(menus.ExploreFwItem);
+            ctxtMenu.Items.Add(menus.RefreshFwItem);
         }
     }
 }

@@ -169,41 +169,41 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.Model
             if (ctxtMenu == null)
                 throw new ArgumentNullException("ctxtMenu", CATWSViewBase_nls.is_null);
 
-            MkMenus cum = MkMenus.Instance();
+            MkMenus menus = MkMenus.Instance();
 
             ctxtMenu.Items.Clear();
 
-            ctxtMenu.Items.Add(cum.EditXmlIdItem);
+            ctxtMenu.Items.Add(menus.EditXmlIdItem);
             ctxtMenu.Items.Add(new ToolStripSeparator());
 
             // Mk
-            ctxtMenu.Items.Add(cum.GetMkMk_Item(2));
-            ctxtMenu.Items.Add(cum.GetMkMkAll_Item(2));
-            ctxtMenu.Items.Add(cum.GetMkLnkAll_Item(2));
-            ctxtMenu.Items.Add(cum.MkMkCiItem);
-            ctxtMenu.Items.Add(cum.MkremoveDoItem);
+            ctxtMenu.Items.Add(menus.GetMkMk_Item(2));
+            ctxtMenu.Items.Add(menus.GetMkMkAll_Item(2));
+            ctxtMenu.Items.Add(menus.GetMkLnkAll_Item(2));
+            ctxtMenu.Items.Add(menus.MkMkCiItem);
+            ctxtMenu.Items.Add(menus.MkremoveDoItem);
             ctxtMenu.Items.Add(new ToolStripSeparator());
 
             //New module
-            ctxtMenu.Items.Add(cum.NewModuleItem);
+            ctxtMenu.Items.Add(menus.NewModuleItem);
             // New data
-            ctxtMenu.Items.Add(cum.NewDataItem);
+            ctxtMenu.Items.Add(menus.NewDataItem);
             ctxtMenu.Items.Add(new ToolStripSeparator());
 
             // Delete...
-            ctxtMenu.Items.Add(cum.DeleteItem);
+            ctxtMenu.Items.Add(menus.DeleteItem);
             ctxtMenu.Items.Add(new ToolStripSeparator());
 
             // Exploration
-            ctxtMenu.Items.Add(cum.ExploreFmdItem);
-            ctxtMenu.Items.Add(cum.ExploreFwItem);
-            ctxtMenu.Items.Add(cum.RefreshFwItem);
+            ctxtMenu.Items.Add(menus.ExploreFmdItem);
+            ctxtMenu.Items.Add(menus.ExploreFwItem);
+            ctxtMenu.Items.Add(menus.RefreshFwItem);
             ctxtMenu.Items.Add(new ToolStripSeparator());
 
             // Compliance
-            ctxtMenu.Items.Add(cum.CheckSourceItem);
+            ctxtMenu.Items.Add(menus.CheckSourceItem);
             if (CatLicenseManager.IsInternal())
-                ctxtMenu.Items.Add(cum.ArchiDMU);
+                ctxtMenu.Items.Add(menus.ArchiDMU);
             ctxtMenu.Items.Add(new ToolStripSeparator());
 
             // Menu equivalents to Business Resources explorer buttons

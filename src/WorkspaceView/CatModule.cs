@@ -53,19 +53,19 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.Model
             if (ctxtMenu == null)
                 throw new ArgumentNullException("ctxtMenu", CATWSViewBase_nls.is_null);
 
-            MkMenus cum = MkMenus.Instance();
+            MkMenus menus = MkMenus.Instance();
 			
 			ctxtMenu.Items.Clear();
 			
-            if (cum != null)
+            if (menus != null)
             {
                 // Mk
-				ctxtMenu.Items.Add(cum.GetMkMk_Item(2));
-				ctxtMenu.Items.Add(cum.MkLnkItem);
+				ctxtMenu.Items.Add(menus.GetMkMk_Item(2));
+				ctxtMenu.Items.Add(menus.MkLnkItem);
 				ctxtMenu.Items.Add(new ToolStripSeparator());
 
 				// Delete...
-				ctxtMenu.Items.Add(cum.DeleteItem);
+				ctxtMenu.Items.Add(menus.DeleteItem);
 			}
 			ctxtMenu.Items.Add(new ToolStripSeparator());
 

@@ -11,8 +11,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.Model
     {
         public CatWorkSpace(string path,string name) : base(path,name,null)
         { 
-            if ((object)path == null) throw new ArgumentNullException("path");
-            if ((object)name == null) throw new ArgumentNullException("name");
+            if (path == null) throw new ArgumentNullException("path");
+            if (name == null) throw new ArgumentNullException("name");
             FullPath = path;
         }
 
@@ -105,57 +105,57 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.Model
             if (ctxtMenu == null)
                 throw new ArgumentNullException("ctxtMenu", CATWSViewBase_nls.is_null);
 
-            MkMenus cum = MkMenus.Instance();
-            if (cum == null)
+            MkMenus menus = MkMenus.Instance();
+            if (menus == null)
                 throw new ArgumentException("Menu instance null");
 
             ctxtMenu.Items.Clear();
 
             // Extract & Search
-            ctxtMenu.Items.Add(cum.Extract_Item);
-            ctxtMenu.Items.Add(cum.WsSearchItem);
+            ctxtMenu.Items.Add(menus.Extract_Item);
+            ctxtMenu.Items.Add(menus.WsSearchItem);
             ctxtMenu.Items.Add(new ToolStripSeparator());
 
             // Mk
             ToolStripMenuItem buildstoolStripMenuItem = new ToolStripMenuItem(CATWSViewBase_nls.Build);
             ctxtMenu.Items.Add(buildstoolStripMenuItem);
             ToolStripDropDownMenu buildstoolStripDropDownMenu = new ToolStripDropDownMenu();
-            buildstoolStripDropDownMenu.Items.Add(cum.GetMkMk_Item(1));
-            buildstoolStripDropDownMenu.Items.Add(cum.GetMkMkAll_Item(1));
-            buildstoolStripDropDownMenu.Items.Add(cum.GetMkLnkAll_Item(1));
-            buildstoolStripDropDownMenu.Items.Add(cum.MkMkCiItem);
-            buildstoolStripDropDownMenu.Items.Add(cum.MkremoveDoItem);
+            buildstoolStripDropDownMenu.Items.Add(menus.GetMkMk_Item(1));
+            buildstoolStripDropDownMenu.Items.Add(menus.GetMkMkAll_Item(1));
+            buildstoolStripDropDownMenu.Items.Add(menus.GetMkLnkAll_Item(1));
+            buildstoolStripDropDownMenu.Items.Add(menus.MkMkCiItem);
+            buildstoolStripDropDownMenu.Items.Add(menus.MkremoveDoItem);
             buildstoolStripMenuItem.DropDown = buildstoolStripDropDownMenu;
 
             // PreRequisite
-            ctxtMenu.Items.Add(cum.PreRequisiteItem);
+            ctxtMenu.Items.Add(menus.PreRequisiteItem);
 
             // Remote View
-            ctxtMenu.Items.Add(cum.MkRtvItem);
+            ctxtMenu.Items.Add(menus.MkRtvItem);
 
             ctxtMenu.Items.Add(new ToolStripSeparator());
 
             // Refresh...
-            ctxtMenu.Items.Add(cum.RefreshItem);
+            ctxtMenu.Items.Add(menus.RefreshItem);
 
             if (CatLicenseManager.IsInternal())
             {
                 // Export ctrl data to remote view
                 ctxtMenu.Items.Add(new ToolStripSeparator());
-                ctxtMenu.Items.Add(cum.E4All);
+                ctxtMenu.Items.Add(menus.E4All);
             }
 
             ctxtMenu.Items.Add(new ToolStripSeparator());
 
-            ctxtMenu.Items.Add(cum.NewFrameworkItem);
+            ctxtMenu.Items.Add(menus.NewFrameworkItem);
 
             //Attach framework
-            ctxtMenu.Items.Add(cum.MkAttachItem);
+            ctxtMenu.Items.Add(menus.MkAttachItem);
 
             ctxtMenu.Items.Add(new ToolStripSeparator());
 
             // Delete...
-            ctxtMenu.Items.Add(cum.DeleteItem);
+            ctxtMenu.Items.Add(menus.DeleteItem);
             ctxtMenu.Items.Add(new ToolStripSeparator());
 
             ToolStripMenuItem TestStripMenuItem = new ToolStripMenuItem(CATWSViewBase_nls.Test);
@@ -167,7 +167,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.Model
             TestStripMenuItem.DropDown = TestStripDropDownMenu;
 
             ctxtMenu.Items.Add(MkMenus.Instance().CheckSourceItem);
-            ctxtMenu.Items.Add(cum.IntellisenseItem);
+            ctxtMenu.Items.Add(menus.IntellisenseItem);
 
             ctxtMenu.Items.Add(new ToolStripSeparator());
 
