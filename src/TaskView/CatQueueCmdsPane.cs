@@ -7,7 +7,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.TaskView
     [Guid("E219041A-042E-4ca8-B8BB-9DACC420D992")]
     public class CatQueueCmdsPane : ToolWindowPane
     {
-        private readonly XamlTaskViewPane _control2;
+        private readonly XamlTaskViewPane _control;
         private QueueCmdModel _model;
 
         public CatQueueCmdsPane()
@@ -18,8 +18,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.TaskView
 
             Caption = "FENDELOR Task List";
             _model = new QueueCmdModel();
-            _control2 = new XamlTaskViewPane(_model);
-            Content = _control2;
+            _control = new XamlTaskViewPane(_model);
+            Content = _control;
         }
     }
 }

@@ -109,8 +109,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
 
        public string DisplayName
        {
-           get { string nl = ((string.IsNullOrEmpty(UserInfo)) ? displayName : displayName + UserInfo);
-                 return nl;}
+           get { return ((string.IsNullOrEmpty(UserInfo)) ? displayName : displayName + UserInfo); }
            set {displayName = value; OnPropertyChanged("DisplayName");}
        }
 

@@ -36,7 +36,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
             public event EventHandler CanExecuteChanged;
 
             /// <summary>
-            /// Tells wheter or not this IRibbonCommand can be clicked, always returns true
+            /// Tells wheter or not this ICommand can be clicked, always returns true
             /// </summary>
             /// <param name="parameter">parameter must be and IRibbonElement object</param>
             /// <returns></returns>
@@ -55,7 +55,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
         {
             #region ICommand Members
             /// <summary>
-            /// IRibbonCommand Execute method
+            /// ICommand Execute method
             /// </summary>
             /// <param name="parameter"></param>
             public void Execute(object parameter)
@@ -142,16 +142,16 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                     if (elem == null)
                         return;
 
-                    var wsExploreElement = elem.AssocElement;
+                    var viewObject = elem.AssocElement;
                     string options;
 
                     if (CATWSViewToolBarAdaptor.GetCompilationOptions(out options))
                     {
                         CatwsViewTools.Instance().ErrorListPvd.Tasks.Clear();
-                        if (wsExploreElement is CatWorkSpace)
+                        if (viewObject is CatWorkSpace)
                             options += " -a";
 
-                        MkmkEngine.Mkmk(wsExploreElement.FullPath, options,
+                        MkmkEngine.Mkmk(viewObject.FullPath, options,
                                (CATSCMBase.Properties.Settings.Default.mkmkflag == 1));
                         if (CatwsViewTools.IntellisenseToBeUpdated)
                         {
@@ -195,16 +195,16 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
 
                     foreach (WsExploreElement elem in selection)
                     {
-                        CatWsViewObject wsExploreElement = elem.AssocElement;
-                        if (!(wsExploreElement is CatWorkSpace ||
-                            wsExploreElement is CatFramework ||
-                            wsExploreElement is CatModule))
+                        CatWsViewObject viewObject = elem.AssocElement;
+                        if (!(viewObject is CatWorkSpace ||
+                            viewObject is CatFramework ||
+                            viewObject is CatModule))
                             continue;
 
-                        if (wsExploreElement.FullPath == null)
+                        if (viewObject.FullPath == null)
                             continue;
 
-                        MkmkEngine.Mkmk(wsExploreElement.FullPath, options,
+                        MkmkEngine.Mkmk(viewObject.FullPath, options,
                             (CATSCMBase.Properties.Settings.Default.mkmkflag == 1));
                     }
                     if (CatwsViewTools.IntellisenseToBeUpdated)
@@ -237,15 +237,15 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                     CatwsViewTools.Instance().ErrorListPvd.Tasks.Clear();
                     foreach (WsExploreElement elem in selection)
                     {
-                        CatWsViewObject wsExploreElement = elem.AssocElement;
-                        if (!(wsExploreElement is CatWorkSpace ||
-                            wsExploreElement is CatFramework ||
-                            wsExploreElement is CatModule))
+                        CatWsViewObject viewObject = elem.AssocElement;
+                        if (!(viewObject is CatWorkSpace ||
+                            viewObject is CatFramework ||
+                            viewObject is CatModule))
                             continue;
 
-                        if (wsExploreElement.FullPath == null)
+                        if (viewObject.FullPath == null)
                             continue;
-                        MkmkEngine.Mklnk(wsExploreElement.FullPath, " -a", false);
+                        MkmkEngine.Mklnk(viewObject.FullPath, " -a", false);
                     }
                     if (CATSCMBase.Properties.Settings.Default.mkmkflag == 1)
                         MkmkEngine.MkRtv("");
@@ -279,14 +279,14 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                     CatwsViewTools.Instance().ErrorListPvd.Tasks.Clear();
                     foreach (WsExploreElement elem in selection)
                     {
-                        CatWsViewObject wsExploreElement = elem.AssocElement;
-                        if (!(wsExploreElement is CatWorkSpace ||
-                            wsExploreElement is CatFramework))
+                        CatWsViewObject viewObject = elem.AssocElement;
+                        if (!(viewObject is CatWorkSpace ||
+                            viewObject is CatFramework))
                             continue;
 
-                        if (wsExploreElement.FullPath == null)
+                        if (viewObject.FullPath == null)
                             continue;
-                        MkmkEngine.MkCi(wsExploreElement.FullPath, " -a");
+                        MkmkEngine.MkCi(viewObject.FullPath, " -a");
                     }
                 }
 
@@ -311,8 +311,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                     if (elem == null)
                         return;
 
-                    CatWsViewObject wsExploreElement = elem.AssocElement;
-                    string options = (wsExploreElement is CatWorkSpace ? "-a" : wsExploreElement.Name);
+                    CatWsViewObject viewObject = elem.AssocElement;
+                    string options = (viewObject is CatWorkSpace ? "-a" : viewObject.Name);
                     CatInfoDlgManager.UpdateStatusBar(CATWSViewBase_nls.RemovingCompiledObjects);
                     CatToolServices.ActionMngr.MacroAction = CATWSViewBase_nls.RemovingCompiledObjects;
                     MkmkEngine.CleanBuild(CatToolServices.Instance.CurrentWorkspacePath, options);
@@ -343,8 +343,8 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                     if (elem == null)
                         return;
 
-                    CatWsViewObject wsExploreElement = elem.AssocElement;
-                    string fullpath = wsExploreElement.FullPath;
+                    CatWsViewObject viewObject = elem.AssocElement;
+                    string fullpath = viewObject.FullPath;
 
                     IEnumerable<string> pathList = MkmkEngine.MkGetPreq(fullpath);
 
@@ -417,11 +417,11 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                                     return;
                                 }
                             }
-                            var pathIndex = pathList.ToList();
-                            var position = pathIndex.IndexOf(copyTargetPath);
+                            var otherPrereqPaths = pathList.ToList();
+                            var position = otherPrereqPaths.IndexOf(copyTargetPath);
                             if (position >= 0)
-                                pathIndex.RemoveAt(position);
-                            MkmkEngine.MkCopyPreq(fullpath, pathIndex, copyTargetPath);
+                                otherPrereqPaths.RemoveAt(position);
+                            MkmkEngine.MkCopyPreq(fullpath, otherPrereqPaths, copyTargetPath);
                         }
                         CatInfoDlgManager.UpdateStatusBar(CATWSViewBase_nls.UpgradingPrerequisiteList);
                         CatToolServices.ActionMngr.MacroAction = CATWSViewBase_nls.UpgradingPrerequisiteList;
@@ -517,9 +517,9 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                     if (elem == null)
                         return;
 
-                    CatWsViewObject wsExploreElement = elem.AssocElement;
-                    if (wsExploreElement is CatWorkSpace)
-                        CatwsViewTools.AddIntellisense(wsExploreElement.FullPath, false);
+                    CatWsViewObject viewObject = elem.AssocElement;
+                    if (viewObject is CatWorkSpace)
+                        CatwsViewTools.AddIntellisense(viewObject.FullPath, false);
                 }
 
                 catch (Exception ex)
@@ -725,26 +725,26 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                     if (elem == null)
                         return;
 
-                    CatWsViewObject wsExploreElement = elem.AssocElement;
+                    CatWsViewObject viewObject = elem.AssocElement;
                     string mkmkBuild = CatToolServices.Instance.GetEnvValue("mkmkbuild");
                     bool recentBuild = (mkmkBuild.StartsWith("6") && string.Compare(mkmkBuild, "621512344", StringComparison.Ordinal) > 0)
                         || (mkmkBuild.StartsWith("5") && string.Compare(mkmkBuild, "502400000", StringComparison.Ordinal) > 0);
 
                     if (recentBuild)
                     {
-                        if (wsExploreElement is CatWorkSpace)
-                            MkmkEngine.MkCheckSource2(wsExploreElement.FullPath, " -a ");
+                        if (viewObject is CatWorkSpace)
+                            MkmkEngine.MkCheckSource2(viewObject.FullPath, " -a ");
                         else
-                            MkmkEngine.MkCheckSource2(Path.GetDirectoryName(wsExploreElement.FullPath), " " + wsExploreElement.Name);
+                            MkmkEngine.MkCheckSource2(Path.GetDirectoryName(viewObject.FullPath), " " + viewObject.Name);
                     }
                     else
                     {
-                        if (wsExploreElement is CatWorkSpace)
-                            MkmkEngine.MkCheckSource(wsExploreElement.FullPath, "-f *");
-                        else if (wsExploreElement is CatFramework)
-                            MkmkEngine.MkCheckSource(wsExploreElement.FullPath, "-f " + wsExploreElement.Name);
+                        if (viewObject is CatWorkSpace)
+                            MkmkEngine.MkCheckSource(viewObject.FullPath, "-f *");
+                        else if (viewObject is CatFramework)
+                            MkmkEngine.MkCheckSource(viewObject.FullPath, "-f " + viewObject.Name);
                         else
-                            MkmkEngine.MkCheckSource(wsExploreElement.FullPath, "-s src\\* LocalInterfaces\\*");
+                            MkmkEngine.MkCheckSource(viewObject.FullPath, "-s src\\* LocalInterfaces\\*");
                     }
                 }
                 catch (InvalidOperationException)
@@ -789,13 +789,13 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                     if (elem == null)
                         return;
 
-                    CatFramework bb = elem.AssocElement as CatFramework;
-                    if (bb != null)
+                    CatFramework framework = elem.AssocElement as CatFramework;
+                    if (framework != null)
                     {
                         //File XML must exist!
-                        string name = Path.Combine(bb.FullPath, "IdentityCard", "IdentityCard");
+                        string name = Path.Combine(framework.FullPath, "IdentityCard", "IdentityCard");
                         if (File.Exists(name + ".xml"))
-                            MkmkEngine.EditXmlId(bb.LsFwId);
+                            MkmkEngine.EditXmlId(framework.LsFwId);
                         else
                         {
                             name = name + ".h";
@@ -830,11 +830,11 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                     if (elem == null)
                         return;
 
-                    CatWsViewObject wsExploreElement = elem.AssocElement;
-                    if (wsExploreElement is CatFramework)
-                        CatNavig.WebArchitectureDmu(wsExploreElement, 1);
-                    else if (wsExploreElement is CatModule)
-                        CatNavig.WebArchitectureDmu(wsExploreElement, 2);
+                    CatWsViewObject viewObject = elem.AssocElement;
+                    if (viewObject is CatFramework)
+                        CatNavig.WebArchitectureDmu(viewObject, 1);
+                    else if (viewObject is CatModule)
+                        CatNavig.WebArchitectureDmu(viewObject, 2);
                 }
                 catch (Exception ex)
                 {
@@ -942,14 +942,14 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
 
                         foreach (WsExploreElement elem in selection)
                         {
-                            CatWsViewObject wsExploreElement = elem.AssocElement;
-                            if (wsExploreElement == null)
+                            CatWsViewObject viewObject = elem.AssocElement;
+                            if (viewObject == null)
                                 continue;
                             //Assemble attached FW if needed!
-                            string fullpath = wsExploreElement.FullPath;
-                            if (fullpath != null && wsExploreElement.LsFwId.Length > 0)
-                                fullpath = fullpath.Substring(0, fullpath.Length - wsExploreElement.LsFwId.Length);
-                            CatwsViewTools.Instance().AddToSolution2010(wsExploreElement, recurs, remove);
+                            string fullpath = viewObject.FullPath;
+                            if (fullpath != null && viewObject.LsFwId.Length > 0)
+                                fullpath = fullpath.Substring(0, fullpath.Length - viewObject.LsFwId.Length);
+                            CatwsViewTools.Instance().AddToSolution2010(viewObject, recurs, remove);
                         }
                         if (CatInfoDlgManager.StatusBar != null)
                             CatInfoDlgManager.StatusBar.Animate(false, vsStatusAnimation.vsStatusAnimationDeploy);
@@ -1023,15 +1023,15 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
 
                         foreach (WsExploreElement elem in selection)
                         {
-                            CatWsViewObject wsExploreElement = elem.AssocElement;
-                            if (wsExploreElement == null)
+                            CatWsViewObject viewObject = elem.AssocElement;
+                            if (viewObject == null)
                                 continue;
                             //Assemble attached FW ?
-                            string fwId = wsExploreElement.LsFwId;
-                            string fullpath = wsExploreElement.FullPath;
+                            string fwId = viewObject.LsFwId;
+                            string fullpath = viewObject.FullPath;
                             if (fullpath != null && fwId.Length > 0)
                                 fullpath = fullpath.Substring(0, fullpath.Length - fwId.Length);
-                            CatwsViewTools.Instance().AddToSolution2010(wsExploreElement, recurs, remove);
+                            CatwsViewTools.Instance().AddToSolution2010(viewObject, recurs, remove);
                         }
                         if (CatInfoDlgManager.StatusBar != null)
                             CatInfoDlgManager.StatusBar.Animate(false, vsStatusAnimation.vsStatusAnimationDeploy);
@@ -1072,7 +1072,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
         /// <summary>
         /// Remove all fw from sln Command
         /// </summary>
-        public class removeAllFwItemCommand : BaseCommand, ICommand
+        public class RemoveAllFwItemCommand : BaseCommand, ICommand
         {
             public void Execute(object parameter)
             {
@@ -1080,7 +1080,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                 {
                     DTE2 dte = (DTE2)CatToolServices.Instance.ServiceProvider.GetService(typeof(DTE));
                     if (dte == null || !dte.Solution.IsOpen)
-                        new WsXMkMenu.ExtractSoltunioItemCommand().Execute(null);
+                        new WsXMkMenu.ExtractSolutionItemCommand().Execute(null);
 
                     IEnumerable<WsExploreElement> selection = XamlWsExplorerPane.Selection;
                     if (selection.Count() == 0)
@@ -1183,7 +1183,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
         /// <summary>
         /// Extract solution command
         /// </summary>
-        public class ExtractSoltunioItemCommand : BaseCommand, ICommand
+        public class ExtractSolutionItemCommand : BaseCommand, ICommand
         {
             public void Execute(object parameter)
             {
@@ -1235,13 +1235,13 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                     if (!XamlConfirmPanel.Show(CATWSViewBase_nls.ConfirmDelete, CATWSViewBase_nls.AreYouSureYouWantToDelete0, items))
                         return;
 
-                    new removeAllFwItemCommand().Execute(null);
+                    new RemoveAllFwItemCommand().Execute(null);
                     foreach (WsExploreElement elem in selection)
                     {
-                        var wsExploreElement = elem.AssocElement;
-                        if (wsExploreElement == null)
+                        var viewObject = elem.AssocElement;
+                        if (viewObject == null)
                             continue;
-                        wsExploreElement.Delete();
+                        viewObject.Delete();
                     }
                     new RefreshItemCommand().Execute(null);
                 }
@@ -1264,7 +1264,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
             #region ICommand Members
 
             /// <summary>
-            /// IRibbonCommand Execute method
+            /// ICommand Execute method
             /// </summary>
             /// <param name="parameter"></param>
             public void Execute(object parameter)
@@ -1281,9 +1281,9 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                 string path = elem.AssocElement.FullPath;
 
                 string fwName = "";
-                var bb = elem.AssocElement as CatFramework;
-                if (bb != null)
-                    fwName = bb.Name;
+                var framework = elem.AssocElement as CatFramework;
+                if (framework != null)
+                    fwName = framework.Name;
 
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 
@@ -1339,11 +1339,11 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                     if (elem == null)
                         return;
 
-                    CatWsViewObject wsExploreElement = elem.AssocElement;
-                    if (wsExploreElement != null)
+                    CatWsViewObject viewObject = elem.AssocElement;
+                    if (viewObject != null)
                     {
-                        NewFwCreate newfw = new NewFwCreate(wsExploreElement.FullPath);
-                        ((NewCreateAdaptor)newfw).Execute();
+                        NewFwCreate newfw = new NewFwCreate(viewObject.FullPath);
+                        newfw.Execute();
                         new RefreshItemCommand().Execute(null);
                     }
                 }
@@ -1375,11 +1375,11 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
 
                     foreach (WsExploreElement elem in selection)
                     {
-                        var wsExploreElement = elem.AssocElement as CatFramework;
-                        if (wsExploreElement != null)
+                        var viewObject = elem.AssocElement as CatFramework;
+                        if (viewObject != null)
                         {
-                            NewDataCreate newdata = new NewDataCreate(wsExploreElement.FullPath);
-                            ((NewCreateAdaptor)newdata).Execute();
+                            NewDataCreate newdata = new NewDataCreate(viewObject.FullPath);
+                            newdata.Execute();
                         }
                     }
                     XamlWsExplorerPane.RefreshTreeView();
@@ -1412,11 +1412,11 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
 
                     foreach (WsExploreElement elem in selection)
                     {
-                        var wsExploreElement = elem.AssocElement as CatFramework;
-                        if (wsExploreElement != null)
+                        var viewObject = elem.AssocElement as CatFramework;
+                        if (viewObject != null)
                         {
-                            NewModCreate newmod = new NewModCreate(wsExploreElement.FullPath);
-                            ((NewCreateAdaptor)newmod).Execute();
+                            NewModCreate newmod = new NewModCreate(viewObject.FullPath);
+                            newmod.Execute();
                         }
                     }
                     XamlWsExplorerPane.RefreshTreeView();
@@ -1463,15 +1463,15 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
                     CatwsViewTools.Instance().ErrorListPvd.Tasks.Clear();
                     foreach (WsExploreElement elem in selection)
                     {
-                        CatWsViewObject wsExploreElement = elem.AssocElement;
-                        if (!(wsExploreElement is CatWorkSpace ||
-                            wsExploreElement is CatFramework ||
-                            wsExploreElement is CatModule))
+                        CatWsViewObject viewObject = elem.AssocElement;
+                        if (!(viewObject is CatWorkSpace ||
+                            viewObject is CatFramework ||
+                            viewObject is CatModule))
                             continue;
 
-                        if (wsExploreElement.FullPath == null)
+                        if (viewObject.FullPath == null)
                             continue;
-                        MkmkEngine.Mklnk(wsExploreElement.FullPath, "", false);
+                        MkmkEngine.Mklnk(viewObject.FullPath, "", false);
                     }
                     if (CATSCMBase.Properties.Settings.Default.mkmkflag == 1)
                         MkmkEngine.MkRtv("");

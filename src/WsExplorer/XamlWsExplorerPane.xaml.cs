@@ -128,16 +128,16 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
     private void New_Click(object sender, RoutedEventArgs e)
     {
        Debug.Assert(_EngineTSCBx!=null,"No engine associated to the toolbar");
-       var xemElements = new List<CATWSViewToolBarAdaptor> { _curEngine };
+       var adaptors = new List<CATWSViewToolBarAdaptor> { _curEngine };
        const string directory = "";
-       CatGenericCommands.NewWorkspace(xemElements, directory);
+       CatGenericCommands.NewWorkspace(adaptors, directory);
     }
 
     private void Open_Click(object sender, RoutedEventArgs e)
     {
-      var xemElements = new List<CATWSViewToolBarAdaptor> { _curEngine };
+      var adaptors = new List<CATWSViewToolBarAdaptor> { _curEngine };
       const string directory = "";
-      CatGenericCommands.OpenWorkspace(xemElements, directory);
+      CatGenericCommands.OpenWorkspace(adaptors, directory);
     }
 
 #endregion new/open Commands
@@ -278,9 +278,9 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
       }
       else
         selectedItems = new List<WsExploreElement>(Selection);
-      foreach (WsExploreElement selecteItem in selectedItems)
+      foreach (WsExploreElement selectedItem in selectedItems)
       {
-        CatWsViewObject selected = selecteItem.AssocElement;
+        CatWsViewObject selected = selectedItem.AssocElement;
         if (selected == null) continue;
 
         var process = new Process { StartInfo = { FileName = "cmd", UseShellExecute = false } };
@@ -288,7 +288,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
         foreach (string key in CatToolServices.Instance.afterChangeDictionary.Keys)
           process.StartInfo.EnvironmentVariables[key] = CatToolServices.Instance.afterChangeDictionary[key];
 
-        process.StartInfo.Arguments = string.Format(" /k  cls");
+        process.StartInfo.Arguments = " /k  cls";
         String fpath = "";
         String wksname = "";
         if (selected == null || String.IsNullOrEmpty(selected.FullPath))
@@ -318,14 +318,14 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
       }
       else selectedItems = new List<WsExploreElement>(Selection);
 
-      foreach (WsExploreElement selecteItem in selectedItems)
+      foreach (WsExploreElement selectedItem in selectedItems)
       {
-        CatWsViewObject selected = selecteItem.AssocElement;
+        CatWsViewObject selected = selectedItem.AssocElement;
         if (selected == null) continue;
 
         string command = "Explorer ";
         {
-          CatWsViewObject catWsViewObject = selecteItem.AssocElement;
+          CatWsViewObject catWsViewObject = selectedItem.AssocElement;
           if (catWsViewObject == null) continue;   // Should never happen thanks to the above null checking
           if (catWsViewObject != null) command += "\"" + catWsViewObject.FullPath + "\"";
         }
@@ -352,21 +352,21 @@ namespace QuavaNex.VisualStudio.CATWSViewBase.WsExplorer
       }
       else
         selectedItems = new List<WsExploreElement>(Selection);
-      foreach (WsExploreElement selecteItem in selectedItems)
+      foreach (WsExploreElement selectedItem in selectedItems)
       {
-        CatWsViewObject selected = selecteItem.AssocElement;
+        CatWsViewObject selected = selectedItem.AssocElement;
         if (selected == null) continue;
 
         var process = new System.Diagnostics.Process { StartInfo = { FileName = "cmd" } };
 
-        CatWsViewObject catWsViewObject = selecteItem.AssocElement;
+        CatWsViewObject catWsViewObject = selectedItem.AssocElement;
         if (catWsViewObject != null)
         {
           process.StartInfo.WorkingDirectory = catWsViewObject.FullPath;
           process.StartInfo.Arguments = string.Format(" /k Title Run_{0}", EscapeForCmd(catWsViewObject.Name));
         }
         else
-          process.StartInfo.Arguments = string.Format(" /k ");
+          process.StartInfo.Arguments = " /k ";
         process.StartInfo.UseShellExecute = false;
         process.Start();
         process.Dispose();
