@@ -114,7 +114,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             {
                 SetInfo("Filtering...");
 
-                #region new filtering
+                #region filtering
 
                 Stopwatch timer = new Stopwatch();
                 timer.Start();
@@ -138,7 +138,7 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
                     nbfiltered = 0;
 
-                    #region better
+                    #region matching paths
 
                     IEnumerable<PathObject> proj = null;
                     if (!_CaseSensitivePath)
@@ -194,9 +194,6 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
 
         public IEnumerable<PathObject> FilteredListByDate(DateTime dtRef, bool NewerOnly = true)
         {
-            Stopwatch timer = new Stopwatch();
-            timer.Start();
-
             List<PathObject> pol = new List<PathObject>();
             nbfiltered = 0;
 
@@ -214,16 +211,11 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                 nbfiltered++;
             }
 
-            timer.Stop();
-
             return pol;
         }
 
         public IEnumerable<PathObject> FilteredListByDate(IEnumerable<PathObject> oldProjection, bool NewerOnly)
         {
-            Stopwatch timer = new Stopwatch();
-            timer.Start();
-
             ConcurrentBag<PathObject> pol = new ConcurrentBag<PathObject>();
             nbfiltered = 0;
 
@@ -246,8 +238,6 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
                         Interlocked.Increment(ref this.nbfiltered);
                     }
             });
-
-            timer.Stop();
 
             return pol;
         }
@@ -319,7 +309,6 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             // There is no context at package initialization time
             if (string.IsNullOrEmpty(CatToolServices.Instance.CurrentWorkspacePath)) return;
             if (string.IsNullOrEmpty(CatToolServices.Instance.WorkspaceName)) return;
-            Model.CatWorkSpace tmpRoot = new Model.CatWorkSpace(CatToolServices.Instance.CurrentWorkspacePath, CatToolServices.Instance.WorkspaceName);
 
             ComputeFullList();
 
@@ -369,10 +358,10 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             if (string.IsNullOrEmpty(CatToolServices.Instance.CurrentWorkspacePath)) return;
             if (string.IsNullOrEmpty(CatToolServices.Instance.WorkspaceName)) return;
             Model.CatWorkSpace tmpRoot = new Model.CatWorkSpace(CatToolServices.Instance.CurrentWorkspacePath, CatToolServices.Instance.WorkspaceName);
-            FillViewunderThreadParallel2(tmpRoot);
+            FillListParallel(tmpRoot);
             SetInfo("");
         }
-        private void FillViewunderThreadParallel2(object objNode)
+        private void FillListParallel(object objNode)
         {
             ConcurrentDictionary<string, string> allFilePaths = new ConcurrentDictionary<string, string>();
             Model.CatWorkSpace root = objNode as Model.CatWorkSpace;
@@ -380,34 +369,34 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
             List<Model.CatWsViewObject> allChildren = new List<Model.CatWsViewObject>();
             // module category
             int Fwnumber = 0;
-            string[] FirstLevelAssociations;
-            root.GetListOfFrameworks(out FirstLevelAssociations, out Fwnumber);
+            string[] frameworkPaths;
+            root.GetListOfFrameworks(out frameworkPaths, out Fwnumber);
 
             if (Fwnumber != 0)
             {
-                foreach (string framePath in FirstLevelAssociations)
+                foreach (string framePath in frameworkPaths)
                 {
                     string frameName = Path.GetFileName(framePath);
-                    Model.CatFramework mapInDesk_i = new Model.CatFramework(root.FullPath, frameName, root);
-                    allChildren.Add(mapInDesk_i);
+                    Model.CatFramework framework_i = new Model.CatFramework(root.FullPath, frameName, root);
+                    allChildren.Add(framework_i);
 
                     string[] tmp;
                     int NbModules;
-                    mapInDesk_i.GetListOfModules(out tmp, out NbModules);
+                    framework_i.GetListOfModules(out tmp, out NbModules);
 
                     for (int i = 0; i < NbModules; i++)
-                        allChildren.Add(new Model.CatModule(mapInDesk_i.FullPath, tmp[i], mapInDesk_i));
+                        allChildren.Add(new Model.CatModule(framework_i.FullPath, tmp[i], framework_i));
 
                     string[] FileNames; int nb;
-                    Model.CatFramework.GetListOfData(mapInDesk_i.FullPath, out FileNames, out nb);
+                    Model.CatFramework.GetListOfData(framework_i.FullPath, out FileNames, out nb);
 
                     for (int i = 0; i < nb; i++)
-                        allChildren.Add(new Model.CatData(mapInDesk_i.FullPath, FileNames[i], mapInDesk_i));
+                        allChildren.Add(new Model.CatData(framework_i.FullPath, FileNames[i], framework_i));
                 }
 
                 if (allChildren.Count() > 0)
                 {
-                    Parallel.ForEach(allChildren.Cast<Model.CatWsViewObject>(), wsnode_i =>
+                    Parallel.ForEach(allChildren, wsnode_i =>
                     {
                         Hashtable allComponents = new Hashtable();
                         CatwsViewTools.Instance().GetObjectList(root.FullPath, wsnode_i, ref allComponents);
